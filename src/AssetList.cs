@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using L4;
 
 public class AssetList
 {

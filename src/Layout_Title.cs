@@ -26,7 +26,7 @@ public class Layout_Title : L4_LayoutController
 
 
 
-        if (!ZENDETIA.forceDisableDebugMode)
+        if (!L4.forceDisableDebugMode)
         {
             SubLayout_Debug.View();
 

@@ -66,7 +66,7 @@ public class Popup_ConfirmGoStory : L4_LayoutController
 			DiaAPI.UseDia(100, new Dictionary<string, string>(), "GoStory", delegate
 			{
 				Debug.Log(talkingGuy + "   " + storyID);
-				SaveData.SetIsEnableWatchStory(talkingGuy, storyID, enable: true);
+				SaveData.SetIsEnableWatchStory(talkingGuy, storyID, flag: true);
 				Layout_Talk.SetWatchStory();
 				Hide();
 			}, "GoStory");

@@ -39,7 +39,7 @@ public class Popup_OffPromotionReply : L4_LayoutController
 		L4_ClickEvent.SetOnClickEvent(Find("OffButton"), new Action(delegate
 		{
 			// The flag is saved before the redraw so the new layout reads the updated value.
-			SaveData.SetOnPromotionReplyFlag(isOnPromotionReplyFlag: false);
+			SaveData.SetOnPromotionReplyFlag(onPromotionReplyFlag: false);
 			Layout_Talk.ReThisChangeLayout();
 			Hide();
 			L4_Sound.PlaySE("se_tap");

@@ -13,6 +13,11 @@ public class URL
 		Application.OpenURL("market://details?id=jp.example.losmemoria");
 	}
 
+	public static void OpenMilezaStore()
+	{
+		Application.OpenURL("market://details?id=jp.example.mileza");
+	}
+
 	public static void OpenInformationKakin()
 	{
 		// Each info page gets the user id appended as the user_id query parameter.
