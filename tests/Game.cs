@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -26,6 +28,36 @@ public sealed class Game
         {
             return own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
         }
+    }
+
+    /// <summary>A game server stand-in on a free loopback port, which the game reaches as its HTTP proxy.</summary>
+    public static GameServer StartServer()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        GameServer server = new GameServer(port);
+        server.Start();
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+        return server;
+    }
+
+    /// <summary>From the title: start the game and wait for the chain of login and downloads.</summary>
+    public string Start()
+    {
+        return Run("wait 8", "tap Animator/Button_Talk") + Until("Layout_InputName(Clone)", "Layout_TalkList(Clone)", "Popup_ServerError(Clone)");
+    }
+
+    /// <summary>
+    /// Runs quarter seconds until the output or the screen shows one of the texts: the server
+    /// answers in real time while the frames run in simulated time.
+    /// </summary>
+    public string Until(params string[] texts)
+    {
+        string seen = string.Empty;
+        for (int i = 0; i < 400 && !texts.Any(seen.Contains); i++) seen += Run("wait 0.25", "screen");
+        return seen;
     }
 
     public Game(string prefsPath = null, params string[] args)
