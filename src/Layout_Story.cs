@@ -57,6 +57,9 @@ public class Layout_Story : L4_LayoutController
         if (storyID == "OP")
         {
             SaveData.SetOpenStoryFlag(talkingGuy.id, true);
+            // A character opened during the session has no talk status yet; CheckStatus reads it
+            // as soon as the flag is set.
+            TalkManager.SetStatus();
             // Cleared so that a replay flag set before the OP story does not carry over to the
             // next story.
             mikaeshiFlag = false;

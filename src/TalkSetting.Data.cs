@@ -12,7 +12,7 @@ public partial class TalkSetting {
       for (int stage = 1; stage <= 10; stage++) {
         stages[stage] = new Dictionary<int, TalkSettingBase> {
           {1, Step(stage, 1, "（名前）、今ちょっといい？\n第" + stage + "章の話なんだけど", null)},
-          {2, Step(stage, 2, "今日は何してたの？", Choices("（苗字）家の用事をしてたよ", "のんびりしてた", "内緒"))},
+          {2, Step(stage, 2, "今日は何してたの？", Choices("家の用事をしてたよ", "のんびりしてた", "内緒"))},
           {3, Step(stage, 3, "そっか。じゃあ週末は空いてる？", Choices("空いてるよ！", "たぶん大丈夫", "忙しいかも"))},
           {4, Step(stage, 4, "じゃあまたね、（名前）。", null)},
         };
