@@ -34,3 +34,82 @@ public class TalkTests
         server.Stop();
     }
 }
+
+public class TalkRuleTests
+{
+    static Game LoggedIn()
+    {
+        Game game = new Game();
+        game.Start();
+        game.Call("SaveData", "SetOpenCharaFlag", "Tamura", true);
+        game.Call("SaveData", "SetOpenStoryFlag", "Tamura", true);
+        game.Call("TalkManager", "SetStatus");
+        return game;
+    }
+
+    static int Sensitivity(Game game, int stage)
+    {
+        return (int)game.Call("SaveData", "GetSensitivityNumber", "Tamura", stage);
+    }
+
+    [Fact]
+    public void ChoicesScoreFlooredAtZeroAndEightyPercentOpensTheStory()
+    {
+        GameServer server = Game.StartServer();
+        Game game = LoggedIn();
+        game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 2);
+        game.Call("TalkManager", "SelectChoice", "Tamura", 0);
+        Assert.Equal(10, Sensitivity(game, 1));
+        Assert.Equal(3, game.Call("SaveData", "GetPlayingStep", "Tamura", 1));
+        game.Call("TalkManager", "SelectChoice", "Tamura", 1);
+        Assert.Equal(15, Sensitivity(game, 1));
+        Assert.False((bool)game.Call("TalkManager", "IsEnableGoStory", "Tamura", 1));
+        game.Call("SaveData", "SetSensitivityNumber", "Tamura", 1, 16);
+        Assert.True((bool)game.Call("TalkManager", "IsEnableGoStory", "Tamura", 1));
+
+        game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 2);
+        game.Call("SaveData", "SetSensitivityNumber", "Tamura", 1, 2);
+        game.Call("TalkManager", "SelectChoice", "Tamura", 2);
+        Assert.Equal(0, Sensitivity(game, 1));
+        server.Stop();
+    }
+
+    [Fact]
+    public void AMessageArrivesWhenItsWaitLessTheRemindCountHasPassed()
+    {
+        GameServer server = Game.StartServer();
+        Game game = LoggedIn();
+        int now = (int)game.Call("TimeManager", "GetUnixTime");
+        game.Call("SaveData", "SetWaitStartTime", "Tamura", now - 3);
+        game.Call("TalkManager", "CheckStatus");
+        Assert.Equal(0, game.Call("SaveData", "GetReceivedTime", "Tamura", 1, 1));
+
+        game.Call("SaveData", "SetRemindCount", "Tamura", 2);
+        game.Call("TalkManager", "CheckStatus");
+        Assert.NotEqual(0, game.Call("SaveData", "GetReceivedTime", "Tamura", 1, 1));
+        Assert.Equal(0, game.Call("SaveData", "GetRemindCount", "Tamura"));
+        Assert.Equal(1, game.Call("SaveData", "GetNotReadNumber", "Tamura"));
+        Assert.Equal(2, game.Call("SaveData", "GetPlayingStep", "Tamura", 1));
+        server.Stop();
+    }
+
+    [Fact]
+    public void NextStageUpMovesOnOrReturnsFromAReplay()
+    {
+        GameServer server = Game.StartServer();
+        Game game = LoggedIn();
+        object tamura = game.Call("NiceGuySetting", "GetRealNiceGuyData", "Tamura");
+        game.Type("TalkManager").GetMethod("NextStageUp").Invoke(null, new[] { tamura });
+        Assert.Equal(2, game.Call("SaveData", "GetOpenStage", "Tamura"));
+        Assert.Equal(2, game.Call("SaveData", "GetPlayingStage", "Tamura"));
+
+        game.Call("SaveData", "SetSensitivityNumber", "Tamura", 2, 15);
+        game.Call("SaveData", "SetPlayingStage", "Tamura", 1);
+        game.Type("TalkManager").GetMethod("NextStageUp").Invoke(null, new[] { tamura });
+        Assert.Equal(2, game.Call("SaveData", "GetOpenStage", "Tamura"));
+        Assert.Equal(2, game.Call("SaveData", "GetPlayingStage", "Tamura"));
+        Assert.Equal(0, Sensitivity(game, 2));
+        Assert.Equal(1, game.Call("SaveData", "GetPlayingStep", "Tamura", 2));
+        server.Stop();
+    }
+}
