@@ -113,3 +113,4 @@ public class TalkRuleTests
         server.Stop();
     }
 }
+
