@@ -47,6 +47,90 @@ public class TalkRuleTests
         return game;
     }
 
+    /// <summary>Logged in with Tamura's opening seen and the tutorials done, on the talk list.</summary>
+    static Game AtTalkList()
+    {
+        Game game = LoggedIn();
+        game.Call("SaveData", "SetIsFirstStartFlag", true);
+        for (int tutorial = 1; tutorial <= 3; tutorial++) game.Call("SaveData", "SetIsEnableWatchTutorial", tutorial, true);
+        game.Run("wait 1");
+        game.Call("L4_LayoutController", "ChangeLayout", "Layout_TalkList");
+        game.Until("Tamura/TalkUnit");
+        return game;
+    }
+
+    static string Choose(Game game, int choice)
+    {
+        return game.Run("tap MessageInput/button_Send", "wait 1", "tap Send/base_ChooseValue" + choice, "wait 7", "screen");
+    }
+
+    static string Story(Game game)
+    {
+        string seen = game.Run("wait 3", "screen");
+        for (int i = 0; i < 6; i++) seen += game.Run("tap ClickTarget", "wait 1", "screen");
+        return seen + game.Run("wait 3", "screen");
+    }
+
+    [Fact]
+    public void AStageAtEightyPercentOpensItsStoryTheNextStageAndYasu()
+    {
+        GameServer server = Game.StartServer();
+        Game game = AtTalkList();
+        game.Run("wait 0.5", "tap Tamura/TalkUnit", "wait 3");
+        Choose(game, 0);
+        Assert.Contains("EnjoyMent/Number \"100<size=200>%\"", Choose(game, 0) + game.Run("wait 6", "screen"));
+        string story = game.Run("tap WatchStory/WatchMovieButton") + Story(game);
+        Assert.Contains("nameNiceGuy \"陽向\"", story);
+        Assert.Contains("TextValue \"第1章も一緒にいてくれてありがとう。\"", story);
+        Assert.Contains("MassageListParent/Yasu/TextValue \"<color=red>オープニングストーリー発生\"", story + game.Until("Yasu/TextValue"));
+        Assert.Equal(2, game.Call("SaveData", "GetOpenStage", "Tamura"));
+
+        Assert.Contains("BG [roomYasuNoon]", game.Run("wait 0.5", "tap Yasu/TalkUnit") + Story(game));
+        Assert.Contains("MassageListParent/Yasu/TextValue \"今日は何してたの？\"", game.Until("Yasu/TextValue \"今日"));
+
+        game.Run("tap IconColiders/IconList", "wait 3");
+        Assert.Contains("Tamura/StateProgress/ChapterNumber \"2章\"", game.Run("screen"));
+        Assert.Contains("TalkHistoryParent/1/EnjoyMent/HeartNumber \"100<size=200>%\"", game.Run("tap Tamura/HistoryTalk", "wait 3", "screen"));
+        Assert.Contains("SelfMessageManager/MessageParent/5/TextValue \"空いてるよ！\"", game.Run("tap TalkHistoryParent/1/SeeTalk", "wait 3", "screen"));
+        Assert.Contains("Base/age \"23歳\"", game.Run("tap FromHistory/BackButton", "wait 3", "tap Profile/Butoon_Profile", "wait 3", "screen"));
+        game.Run("quit");
+        Game again = new Game(game.PrefsPath);
+        again.Start();
+        Assert.Contains("MassageListParent/Yasu/NameValue", again.Until("Yasu/NameValue"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void AStageBelowEightyPercentOffersARestart()
+    {
+        GameServer server = Game.StartServer();
+        Game game = AtTalkList();
+        game.Run("wait 0.5", "tap Tamura/TalkUnit", "wait 3");
+        Choose(game, 2);
+        Choose(game, 2);
+        Assert.Contains("Popup_RegretTalkEnd(Clone)/RestartButton", game.Run("wait 6", "screen"));
+        string restarted = game.Run("tap RestartButton", "wait 2", "screen");
+        Assert.DoesNotContain("Popup_RegretTalkEnd(Clone)", restarted);
+        Assert.DoesNotContain("MessageParent/1", restarted);
+        Assert.Equal(1, game.Call("SaveData", "GetPlayingStep", "Tamura", 1));
+        server.Stop();
+    }
+
+    [Fact]
+    public void CharactersUnlockAsEarlierOnesReachTheirChapters()
+    {
+        GameServer server = Game.StartServer();
+        Game game = LoggedIn();
+        game.Call("SaveData", "SetOpenStage", "Tamura", 5);
+        game.Call("SaveData", "SetIsFirstStartFlag", true);
+        game.Run("wait 1");
+        game.Call("L4_LayoutController", "ChangeLayout", "Layout_TalkList");
+        string list = game.Until("Kurihara/TalkUnit");
+        Assert.Contains("Kubo/TalkUnit", list);
+        Assert.DoesNotContain("Vikuter", list);
+        server.Stop();
+    }
+
     static int Sensitivity(Game game, int stage)
     {
         return (int)game.Call("SaveData", "GetSensitivityNumber", "Tamura", stage);
