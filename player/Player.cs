@@ -50,7 +50,26 @@ public class Player
             GameObject blackOut = prefab.transform.Find("BlackOut").gameObject;
             blackOut.AddComponent<SpriteRenderer>();
             blackOut.AddComponent<L4_BlackOutController>();
+            prefab.transform.Find("FPSCounter").gameObject.AddComponent<L4_FPSCounter>();
         });
+
+        // What the layout prefabs carry: a ScrollTrigger under the content that scrolls, and the
+        // stamina gauge on the screens where stamina is spent.
+        var scrolled = new Dictionary<string, string> {
+            { "Layout_TalkList", "TalkList" }, { "Layout_Talk", "TalkValueBase/TalkValue" },
+            { "Layout_PastTalk", "TalkValueBase/TalkValue" }, { "Layout_TalkHistory", "TalkHistoryList" },
+            { "Layout_List", "TalkList" }, { "Layout_Shop", "ScrollObjects" }, { "Layout_Setting", "ScrollObjects" },
+            { "Layout_DiaShop", "DiaDataManager" }, { "Layout_InputName2", "CharaButtonManager" }, { "Layout_TimeLine", "TimeLine" },
+        };
+        var stamina = new HashSet<string> { "Layout_TalkList", "Layout_Talk", "Layout_Shop" };
+        foreach (var layout in scrolled)
+        {
+            Engine.RegisterPrefab(layout.Key, prefab =>
+            {
+                prefab.transform.Find(layout.Value + "/ScrollTrigger").gameObject.AddComponent<ScrollTrigger>();
+                if (stamina.Contains(layout.Key)) prefab.transform.Find("Stamina").gameObject.AddComponent<StaminaChecker>();
+            });
+        }
 
         Engine.LoadScene(args.Length > 0 ? args[0] : "BootScene");
     }
@@ -145,7 +164,6 @@ public class Player
             if (!Run(1)) return false;
             Input.mousePosition = new Vector3(0, dy * i / 5, 0);
         }
-        if (!Run(1)) return false;
         Engine.Send<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData()));
         return Run(1);
     }
@@ -195,6 +213,7 @@ public class Player
                 string value = tmp != null ? tmp.text : mesh != null ? mesh.text : null;
                 if (value != null) text.Append(" \"" + value.Replace("\n", "\\n") + "\"");
                 if (sprite != null && sprite.sprite != null) text.Append(" [" + sprite.sprite.name + "]");
+                if (Engine.Peek<ScrollController>(go) != null) text.Append(" y=" + tf.localPosition.y.ToString(CultureInfo.InvariantCulture));
                 text.AppendLine();
             });
         }

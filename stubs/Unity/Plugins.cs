@@ -231,7 +231,8 @@ public static class IMobileSdkAdsUnityPlugin
 /// <summary>maio video stand-in: a video "plays" and finishes at once while one is available.</summary>
 public static class Maio
 {
-    public static bool available = true;
+    // MAIO_NO_FILL set in the environment: the stand-in has no video to show.
+    public static bool available = Environment.GetEnvironmentVariable("MAIO_NO_FILL") == null;
     public static event Action<string, bool> OnChangedCanShow;
     public static event Action<string, int, bool, string> OnFinishedAd;
 
