@@ -49,6 +49,23 @@ public sealed class Game
         return Run("wait 8", "tap Animator/Button_Talk") + Until("Layout_InputName(Clone)", "Layout_TalkList(Clone)", "Popup_ServerError(Clone)");
     }
 
+    /// <summary>After Start: Tamura opened and his opening story seen, as the talk list and the story leave them.</summary>
+    public void OpenTamura()
+    {
+        Call("SaveData", "SetOpenCharaFlag", "Tamura", true);
+        Call("SaveData", "SetOpenStoryFlag", "Tamura", true);
+        Call("TalkManager", "SetStatus");
+    }
+
+    /// <summary>After Start: a returning player's game changes to the layout; returns the screen.</summary>
+    public string Open(string layout)
+    {
+        Call("SaveData", "SetIsFirstStartFlag", true);
+        Run("wait 1");
+        Call("L4_LayoutController", "ChangeLayout", layout);
+        return Run("wait 3", "screen");
+    }
+
     /// <summary>
     /// Runs quarter seconds until the output or the screen shows one of the texts: the server
     /// answers in real time while the frames run in simulated time.

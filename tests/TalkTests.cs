@@ -41,9 +41,7 @@ public class TalkRuleTests
     {
         Game game = new Game();
         game.Start();
-        game.Call("SaveData", "SetOpenCharaFlag", "Tamura", true);
-        game.Call("SaveData", "SetOpenStoryFlag", "Tamura", true);
-        game.Call("TalkManager", "SetStatus");
+        game.OpenTamura();
         return game;
     }
 
@@ -51,10 +49,8 @@ public class TalkRuleTests
     static Game AtTalkList()
     {
         Game game = LoggedIn();
-        game.Call("SaveData", "SetIsFirstStartFlag", true);
         for (int tutorial = 1; tutorial <= 3; tutorial++) game.Call("SaveData", "SetIsEnableWatchTutorial", tutorial, true);
-        game.Run("wait 1");
-        game.Call("L4_LayoutController", "ChangeLayout", "Layout_TalkList");
+        game.Open("Layout_TalkList");
         game.Until("Tamura/TalkUnit");
         return game;
     }
@@ -122,9 +118,7 @@ public class TalkRuleTests
         GameServer server = Game.StartServer();
         Game game = LoggedIn();
         game.Call("SaveData", "SetOpenStage", "Tamura", 5);
-        game.Call("SaveData", "SetIsFirstStartFlag", true);
-        game.Run("wait 1");
-        game.Call("L4_LayoutController", "ChangeLayout", "Layout_TalkList");
+        game.Open("Layout_TalkList");
         string list = game.Until("Kurihara/TalkUnit");
         Assert.Contains("Kubo/TalkUnit", list);
         Assert.DoesNotContain("Vikuter", list);

@@ -34,6 +34,7 @@ public class GameServer
     public readonly List<string> reports = new List<string>();
     readonly Dictionary<string, User> users = new Dictionary<string, User>();
     readonly Dictionary<string, string> links = new Dictionary<string, string>();
+    readonly HashSet<string> paidOrders = new HashSet<string>();
     readonly TcpListener listener;
     readonly System.Random random = new System.Random();
 
@@ -195,7 +196,8 @@ public class GameServer
             case "payAndroid":
                 User payer = ById(Text(args["userId"]));
                 var purchase = (Dictionary<string, object>)Json.Deserialize(Text(args["originalJson"]));
-                SetDia(payer, Dia(payer) + productDia[Text(purchase["productId"])]);
+                // A receipt sent again (its answer was lost) is answered without a second credit.
+                if (paidOrders.Add(Text(purchase["orderId"]))) SetDia(payer, Dia(payer) + productDia[Text(purchase["productId"])]);
                 Console.WriteLine("GameServer: " + payer.id + " bought " + purchase["productId"] + ", dia " + Dia(payer));
                 return new Dictionary<string, object> { { "error", "" } };
             case "AccountLinkOldData":

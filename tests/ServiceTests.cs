@@ -1,0 +1,58 @@
+using System;
+using Xunit;
+
+/// <summary>Account link, device notifications and rewarded videos, through the game's screens.</summary>
+public class ServiceTests
+{
+    [Fact]
+    public void TheFirstDeviceLinksAndASecondDeviceFindsItsData()
+    {
+        GameServer server = Game.StartServer();
+        Game first = new Game();
+        first.Start();
+        first.Open("Layout_AccountLinkOriginal");
+        Assert.Contains("Popup_ConpleteLinkData(Clone)", first.Run("tap DoLink") + first.Until("Popup_ConpleteLinkData(Clone)"));
+
+        Game second = new Game();
+        second.Start();
+        second.Open("Layout_AccountLinkOriginal");
+        Assert.Contains("Layout_AccountLinkAhead(Clone)/AnotherTerminalDataButton", second.Run("tap DoLink") + second.Until("Layout_AccountLinkAhead(Clone)"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void TheNextMessageIsHandedToTheDeviceOnPauseUnlessNotificationsAreOff()
+    {
+        GameServer server = Game.StartServer();
+        Game game = new Game();
+        game.Start();
+        game.OpenTamura();
+        game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 2);
+        game.Call("TalkManager", "SelectChoice", "Tamura", 0);
+        Assert.Contains("から新着メッセージがあります", game.Run("pause"));
+        Assert.Contains("notification cancelled", game.Run("resume"));
+
+        game.Open("Layout_Setting");
+        game.Run("tap Info/OFF", "wait 0.5");
+        Assert.DoesNotContain("notification scheduled", game.Run("pause"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void AVideoRefillsStaminaAndNoVideoSaysSo()
+    {
+        GameServer server = Game.StartServer();
+        Game game = new Game();
+        game.Start();
+        game.OpenTamura();
+        game.Open("Layout_TalkList");
+        game.Run("tap Tamura/TalkUnit", "wait 3", "tap Buttons/Button_Popup_LackAction", "wait 1", "tap ActionRecoveryByMovieButton");
+        Assert.Contains("Popup_RecoveryAction(Clone)", game.Until("Popup_RecoveryAction(Clone)"));
+        Assert.Equal(10, game.Call("SaveData", "GetExtraStaminaNumber"));
+
+        game.Type("Maio").GetField("available").SetValue(null, false);
+        game.Call("AdController", "ShowMovieAd");
+        Assert.Contains("Popup_NotEnableWatchMovie(Clone)", game.Run("wait 1", "screen"));
+        server.Stop();
+    }
+}
