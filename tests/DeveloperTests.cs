@@ -19,7 +19,7 @@ public class DeveloperTests
         Assert.True(opened.IndexOf("ログイン成功") < opened.IndexOf("SubLayout_Footer(Clone)"));
         Assert.Contains("Layout_TimeLine/TimeLine/ScrollTrigger", opened);
 
-        float dragged = Y(game.Run("drag TimeLine/ScrollTrigger 50", "screen"));
+        float dragged = Y(game.Run("wait 0.5", "drag TimeLine/ScrollTrigger 50", "screen"));
         Assert.InRange(dragged, 30f, 50f);
         Assert.True(Y(game.Run("wait 2", "screen")) > dragged + 30f);
         Assert.Equal(460f, Y(game.Run("drag TimeLine/ScrollTrigger 2000", "wait 2", "screen")));

@@ -11,12 +11,12 @@ public class ServiceTests
         Game first = new Game();
         first.Start();
         first.Open("Layout_AccountLinkOriginal");
-        Assert.Contains("Popup_ConpleteLinkData(Clone)", first.Run("tap DoLink") + first.Until("Popup_ConpleteLinkData(Clone)"));
+        Assert.Contains("Popup_ConpleteLinkData(Clone)", first.Run("tap DoLink") + first.Until("Popup_ConpleteLinkData(Clone)/peke"));
 
         Game second = new Game();
         second.Start();
         second.Open("Layout_AccountLinkOriginal");
-        Assert.Contains("Layout_AccountLinkAhead(Clone)/AnotherTerminalDataButton", second.Run("tap DoLink") + second.Until("Layout_AccountLinkAhead(Clone)"));
+        Assert.Contains("Layout_AccountLinkAhead(Clone)/AnotherTerminalDataButton", second.Run("tap DoLink") + second.Until("AnotherTerminalDataButton"));
         server.Stop();
     }
 
