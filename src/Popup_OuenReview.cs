@@ -41,6 +41,7 @@ public class Popup_OuenReview : L4_LayoutController
 			// A count of -1 is written on both review and decline, which is taken to mean never
 			// ask again; "later" leaves it unchanged.
 			PlayerPrefs.SetInt("GetWatchOuenPopupSetCount", -1);
+			URL.OpenStore();
 			Hide();
 			L4_Sound.PlaySE("se_tap");
 		}), false);

@@ -486,13 +486,13 @@ public class TalkManager : MonoBehaviour
 
 				Debug.Log(currentTime - nextTime + "　　　　ここの値はいくらなりよ");
 
-				// A late delivery outside the talk screen stores the overdue seconds as the wait
-				// start (due 1000, now 1030 gives 30). Otherwise the wait restarts from now.
+				// A late delivery outside the talk screen starts the next wait from the time this
+				// message was due (due 1000, now 1030 gives 1000). Otherwise the wait restarts from now.
 				if (currentTime - nextTime > 0
 				   && L4_LayoutController.activeLayoutName != "Layout_Talk")
 				{
 					//余った時間をwaitstarttimeに投げつける
-					SaveData.SetWaitStartTime(realNiceGuyData.id, currentTime - nextTime);
+					SaveData.SetWaitStartTime(realNiceGuyData.id, nextTime);
 				}
 				else
 				{

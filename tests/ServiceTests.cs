@@ -55,4 +55,23 @@ public class ServiceTests
         Assert.Contains("Popup_NotEnableWatchMovie(Clone)", game.Run("wait 1", "screen"));
         server.Stop();
     }
+
+    [Fact]
+    public void InformationAndTheReviewPopupOpenTheirPagesAndSettingsSwitchSound()
+    {
+        GameServer server = Game.StartServer();
+        Game game = new Game();
+        game.Call("UnityEngine.PlayerPrefs", "SetInt", "GetWatchOuenPopupSetCount", 2);
+        Assert.Contains("OpenURL: market://details?id=", game.Run("wait 2", "tap ReviewButton"));
+        game.Start();
+        string userId = (string)game.Get("UserData", "userId");
+        game.Open("Layout_Informaition");
+        Assert.Contains("error_report/index.html?user_id=" + userId, game.Run("tap Fuguai"));
+
+        Assert.Contains("ScrollObjects/userID \"ユーザーID : " + userId, game.Open("Layout_Setting"));
+        game.Run("tap Sound/BGM/OFF", "wait 0.5");
+        Assert.Equal(0f, game.Get("UnityEngine.AudioListener", "volume"));
+        Assert.Contains("Layout_InputName(Clone)", game.Run("tap name/change", "wait 3", "screen"));
+        server.Stop();
+    }
 }

@@ -162,9 +162,11 @@ public class TalkRuleTests
         game.Call("TalkManager", "CheckStatus");
         Assert.Equal(0, game.Call("SaveData", "GetReceivedTime", "Tamura", 1, 1));
 
-        game.Call("SaveData", "SetRemindCount", "Tamura", 2);
+        game.Call("SaveData", "SetRemindCount", "Tamura", 4);
         game.Call("TalkManager", "CheckStatus");
         Assert.NotEqual(0, game.Call("SaveData", "GetReceivedTime", "Tamura", 1, 1));
+        // Delivered late, away from the talk screen: the next wait starts when this one was due.
+        Assert.InRange((int)game.Call("SaveData", "GetWaitStartTime", "Tamura"), now - 3, now);
         Assert.Equal(0, game.Call("SaveData", "GetRemindCount", "Tamura"));
         Assert.Equal(1, game.Call("SaveData", "GetNotReadNumber", "Tamura"));
         Assert.Equal(2, game.Call("SaveData", "GetPlayingStep", "Tamura", 1));
