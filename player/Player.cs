@@ -219,5 +219,6 @@ public class Player
         }
         output.Write(text);
         foreach (string sound in sounds) output.WriteLine("sound: " + sound);
+        if (IMobileSdkAdsUnityPlugin.bannerVisible) output.WriteLine("banner ad shown");
     }
 }
