@@ -487,7 +487,8 @@ public class TalkManager : MonoBehaviour
 				Debug.Log(currentTime - nextTime + "　　　　ここの値はいくらなりよ");
 
 				// A late delivery outside the talk screen starts the next wait from the time this
-				// message was due (due 1000, now 1030 gives 1000). Otherwise the wait restarts from now.
+				// message was due (due 1000, now 1030 gives 1000). Otherwise the wait restarts from
+				// now.
 				if (currentTime - nextTime > 0
 				   && L4_LayoutController.activeLayoutName != "Layout_Talk")
 				{
