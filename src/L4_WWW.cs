@@ -203,11 +203,16 @@ public class L4_WWW : MonoBehaviour
 		}
 
 		//CallBackが呼んだActionを実行
-		callBackAction();
-
-		//次の通信ができるように値を初期化して並列での通信を防ぐ
-		callBackAction = null;
-		isConnecting = false;
+		try
+		{
+			callBackAction();
+		}
+		finally
+		{
+			//次の通信ができるように値を初期化して並列での通信を防ぐ
+			callBackAction = null;
+			isConnecting = false;
+		}
 	}
 
 	//サーバー証明書を検証する

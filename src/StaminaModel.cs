@@ -72,10 +72,10 @@ public class StaminaModel {
                 useStamina = 0;
             //足りなかった場合
             } else {
-                // Here the extra count is negative, so adding it gives the part still owed from
-                // regen stamina. For example, extra 3 with a cost of 8 gives -5 + 8 = 5 still
+                // Here the extra count is negative, so its negation is the part still owed from
+                // regen stamina. For example, extra 3 with a cost of 8 leaves -5, so 5 is still
                 // owed.
-                useStamina = SaveData.GetExtraStaminaNumber() + useStamina;
+                useStamina = -SaveData.GetExtraStaminaNumber();
                 SaveData.SetExtraStaminaNumber(0);
             }
         }

@@ -171,6 +171,16 @@ public class UserData
                 {
                     throw new Exception("SendSaveData : Update key was changed");
                 }
+                // 送ったデータは送るべきデータから外す（送信中に設定されたものは次に送る）
+                Dictionary<string, object> waitSaveData = Json.Deserialize(L4_PlayerPrefs.GetString("SendWaitSaveData")) as Dictionary<string, object> ?? new Dictionary<string, object>();
+                foreach (KeyValuePair<string, string> kv in saveData)
+                {
+                    object waitValue;
+                    if (waitSaveData.TryGetValue(kv.Key, out waitValue) && (string)waitValue == kv.Value)
+                    {
+                        waitSaveData.Remove(kv.Key);
+                    }
+                }
                 if ((string)saveUserDataResult["error"] == "Already processed data")
                 {
                     //データは変更していないので、更新しなかったエラー
@@ -181,12 +191,14 @@ public class UserData
                     // 保存APIアクセスできて、それぞれのデータ更新処理が失敗したかどうかか関係なく進める
                     foreach (KeyValuePair<string, string> kv in saveData)
                     {
-                        data[kv.Key] = new L4_EVariable.EString(kv.Value);
+                        if (!waitSaveData.ContainsKey(kv.Key))
+                        {
+                            data[kv.Key] = new L4_EVariable.EString(kv.Value);
+                        }
                     }
                 }
 
-                // 現在送るべきデータはなくなった
-                L4_PlayerPrefs.SetString("SendWaitSaveData", string.Empty);
+                L4_PlayerPrefs.SetString("SendWaitSaveData", waitSaveData.Count == 0 ? string.Empty : Json.Serialize(waitSaveData));
                 L4_PlayerPrefs.SetLong("updateCallCount", long.Parse((string)saveUserDataResult["nextUpdateCount"]));
 
                 successAction();

@@ -47,6 +47,33 @@ public class ServerTests
         game.Call("UserData", "SetString", "FamilyName", "new");
         game.Call("UserData", "SendSaveData", (Action)(() => { }));
         Assert.Contains("ExceptionSceneController/Text \"Exception: SendSaveData : Update key was changed", game.Until("ExceptionSceneController"));
+        for (int i = 0; i < 40 && server.reports.Count == 0; i++) game.Run("wait 0.25");
+        Assert.Contains("Update key was changed", Assert.Single(server.reports));
+        Assert.Contains("Layout_Exception/End", game.Run("wait 0.5", "tap First/ClickSend") + game.Until("Layout_Exception/End"));
+        Assert.Equal(2, server.reports.Count);
+        server.Stop();
+    }
+
+    [Fact]
+    public void AValueSetWhileASaveIsOutIsSentByTheNextSave()
+    {
+        GameServer server = Game.StartServer();
+        Game game = new Game();
+        game.Start();
+        game.Call("UserData", "SetString", "FamilyName", "sent");
+        game.Call("UserData", "SendSaveData", (Action)(() => { }));
+        game.Call("UserData", "SetString", "FamilyName", "later");
+        game.Call("UserData", "SetString", "FirstName", "later");
+        game.Until("nextUpdateCount");
+        Assert.Equal("later", game.Call("UserData", "GetString", "FamilyName"));
+
+        game.Call("UserData", "SendSaveData", (Action)(() => { }));
+        game.Until("nextUpdateCount");
+        Assert.Equal(string.Empty, game.Call("L4_PlayerPrefs", "GetString", "SendWaitSaveData"));
+        game.Call("UserData", "ReloadUserData", (Action)(() => { }));
+        game.Until("mode[reloadUserData]");
+        Assert.Equal("later", game.Call("UserData", "GetString", "FamilyName"));
+        Assert.Equal("later", game.Call("UserData", "GetString", "FirstName"));
         server.Stop();
     }
 

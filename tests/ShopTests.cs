@@ -64,6 +64,9 @@ public class ShopTests
         Assert.Equal(44L, game.Call("StaminaModel", "GetCorrentStamina"));
         game.Run("wait 240");
         Assert.Equal(50L, game.Call("StaminaModel", "GetCorrentStamina"));
+        game.Call("SaveData", "SetExtraStaminaNumber", 3);
+        game.Call("StaminaModel", "UseStamina", 8, (Action)(() => { }));
+        Assert.Equal(45L, game.Call("StaminaModel", "GetCorrentStamina"));
 
         game.Call("UserData", "SetLong", "BuyRecoveryActionMaxUpCount", 5L);
         Assert.True((bool)game.Call("StaminaModel", "IsStaminaBuyable"));
