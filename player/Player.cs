@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using TMPro;
@@ -62,12 +63,28 @@ public class Player
             { "Layout_DiaShop", "DiaDataManager" }, { "Layout_InputName2", "CharaButtonManager" }, { "Layout_TimeLine", "TimeLine" },
         };
         var stamina = new HashSet<string> { "Layout_TalkList", "Layout_Talk", "Layout_Shop" };
-        foreach (var layout in scrolled)
+        // The parts they hold hidden, which the game's code shows when they apply (and hides only
+        // after that): panels, offers, effects, error text and tutorial pages.
+        var hidden = new Dictionary<string, string[]> {
+            { "Layout_Talk", new[] { "TalkValueBase/TalkValue/WatchStory", "UpTapEffectMover", "MessageInput/Receive/TapEffectUpTime",
+                "MessageInput/Receive/HurryUpButton/Ring_white", "LikeLevel/excellent", "LikeLevel/good", "LikeLevel/bad", "TutoBase",
+                "TutoBase/Tuto1/Tuto1-1", "TutoBase/Tuto1/Tuto1-2", "TutoBase/Tuto1/Tuto1-3", "TutoBase/Tuto1/Tuto1-4", "TutoBase/Tuto2" } },
+            { "Layout_TalkList", new[] { "TalkList/MassageListBase/numberBase", "TalkList/MassageListBase/enabaleStoryBase" } },
+            { "Layout_Shop", new[] { "DiaNumber/Campaign", "ScrollObjects/MaxUpAction/maxBase", "ScrollObjects/HelpAplyFunction/OnOff" } },
+            { "Layout_DiaShop", new[] { "DiaDataManager/DaiaDataBase/LimitedTime" } },
+            { "Layout_List", new[] { "TutoBase", "TutoBase/Tuto3/Tuto3-1", "TutoBase/Tuto3/Tuto3-2" } },
+            { "Layout_InputName2", new[] { "InputName/ErrorText" } },
+            { "Layout_Story", new[] { "BlackEffect" } },
+            { "Layout_Exception", new[] { "End" } },
+            { "SubLayout_Footer", new[] { "Campaign" } },
+        };
+        foreach (string name in scrolled.Keys.Union(hidden.Keys))
         {
-            Engine.RegisterPrefab(layout.Key, prefab =>
+            Engine.RegisterPrefab(name, prefab =>
             {
-                prefab.transform.Find(layout.Value + "/ScrollTrigger").gameObject.AddComponent<ScrollTrigger>();
-                if (stamina.Contains(layout.Key)) prefab.transform.Find("Stamina").gameObject.AddComponent<StaminaChecker>();
+                if (scrolled.TryGetValue(name, out string content)) prefab.transform.Find(content + "/ScrollTrigger").gameObject.AddComponent<ScrollTrigger>();
+                if (stamina.Contains(name)) prefab.transform.Find("Stamina").gameObject.AddComponent<StaminaChecker>();
+                if (hidden.TryGetValue(name, out string[] parts)) foreach (string part in parts) prefab.transform.Find(part).gameObject.SetActive(false);
             });
         }
 

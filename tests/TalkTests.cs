@@ -73,8 +73,10 @@ public class TalkRuleTests
         GameServer server = Game.StartServer();
         Game game = AtTalkList();
         game.Run("wait 0.5", "tap Tamura/TalkUnit", "wait 3");
-        Choose(game, 0);
-        Assert.Contains("EnjoyMent/Number \"100<size=200>%\"", Choose(game, 0) + game.Run("wait 6", "screen"));
+        Assert.DoesNotContain("WatchStory", Choose(game, 0));
+        string ended = Choose(game, 0) + game.Run("wait 6", "screen");
+        Assert.Contains("EnjoyMent/Number \"100<size=200>%\"", ended);
+        Assert.Contains("TalkValue/WatchStory/WatchMovieButton", ended);
         string story = game.Run("tap WatchStory/WatchMovieButton") + Story(game);
         Assert.Contains("nameNiceGuy \"陽向\"", story);
         Assert.Contains("TextValue \"第1章も一緒にいてくれてありがとう。\"", story);
