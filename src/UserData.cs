@@ -171,7 +171,8 @@ public class UserData
                 {
                     throw new Exception("SendSaveData : Update key was changed");
                 }
-                // 送ったデータは送るべきデータから外す（送信中に設定されたものは次に送る）
+                // Only what was sent leaves the data waiting to be sent; a value set while this save
+                // was out stays for the next save.
                 Dictionary<string, object> waitSaveData = Json.Deserialize(L4_PlayerPrefs.GetString("SendWaitSaveData")) as Dictionary<string, object> ?? new Dictionary<string, object>();
                 foreach (KeyValuePair<string, string> kv in saveData)
                 {
