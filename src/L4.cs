@@ -58,7 +58,7 @@ public class L4 : MonoBehaviour
     {
         get
         {
-            if (Debug.isDebugBuild == false)
+            if (Debug.isDebugBuild == false || forceDisableDebugMode)
             {
                 return false;
             }
@@ -97,8 +97,7 @@ public class L4 : MonoBehaviour
         }
         get
         {
-            // The getter always returns Android, whatever value was set.
-            return PlatformMode.Android;
+            return _platformMode;
         }
     }
 

@@ -94,6 +94,10 @@ public class L4_Asset {
                 Debug.LogWarning( "L4_Asset:「"+fileName +"」は Resources.Load( "+path + fileName +" ) の結果Nullでした" );
             }
         } 
+        //AssetBundleで読み込む場合
+        else if(types[fileName] == AssetType.AssetBundle) {
+            o = Load(fileName, typeof(GameObject)) as GameObject;
+        }
         if(o == null) {
             return null;
         }

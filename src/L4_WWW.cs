@@ -83,15 +83,15 @@ public class L4_WWW : MonoBehaviour
 			errorAction = errorAction,
 		};
 
-		//setting変数を渡して、Serverと接続を行うスレッドを起動
-		ThreadPool.QueueUserWorkItem(callback, setting);
-
 		//通信が並列で行わないように
 		isConnecting = true;
 
 		// Clears any earlier result before the worker can set one, so the wait loop sees only this
 		// request's callback.
 		callBackAction = null;
+
+		//setting変数を渡して、Serverと接続を行うスレッドを起動
+		ThreadPool.QueueUserWorkItem(callback, setting);
 		StartCoroutine(CallBackAction());
 	}
 

@@ -152,16 +152,15 @@ public class Layout_PastTalk : L4_LayoutController
 
         currentTMP.text = realTalkData.body;
 
-        // The width used here comes from the previous bubble's GetFukidashiImage call, because
-        // this bubble's image is chosen below.
-        currentTF.localPosition = new Vector3(currentTF.localPosition.x, currentTF.localPosition.y + hukidashiWidth * 0.5F, currentTF.localPosition.z);
-
         transform.Find(
             "TalkValueBase/TalkValue/GuyMessageManager/MessageParent/"
             + ajustCount
             + "/Fukidashi"
         ).GetComponent<SpriteRenderer>().sprite
             = Resources.Load<Sprite>("Scenes/MainScene/Layout/Talk/Image/Fukidashi/NiceGuy/" + GetFukidashiImage(realTalkData.body));
+
+        // The width used here comes from this bubble's GetFukidashiImage call just above.
+        currentTF.localPosition = new Vector3(currentTF.localPosition.x, currentTF.localPosition.y + hukidashiWidth * 0.5F, currentTF.localPosition.z);
 
         Transform TimeTF = transform.Find(
             "TalkValueBase/TalkValue/GuyMessageManager/MessageParent/"

@@ -192,7 +192,7 @@ public class Layout_Talk : L4_LayoutController {
         L4_ClickEvent.SetOnClickEvent(transform.Find("MessageInput/button_Send"), () => {
             // Stamina blocks only the opening of the input while choices are pending; other states
             // still toggle the panel.
-            if(StaminaModel.IsUsableStamina(StaminaModel.useStaminaCountAtChoices) == false && TalkManager.GetStatus(talkingGuy.id) == "waitSend"){
+            if(StaminaModel.IsUsableStamina(StaminaModel.useStaminaCountAtChoices) == false && TalkManager.GetStatus(talkingGuy.id) == "waitSend" && upFlag == false){
                 Popup_LackAction.View();
                 return;
             }
@@ -433,9 +433,8 @@ public class Layout_Talk : L4_LayoutController {
             ChoicesSet(realTalkData);
             SetImageMessageInput(TalkManager.GetStatus(niceGuyId));
             SaveData.SetNotReadNumber(niceGuyId, 0);
+            StartCoroutine(EndFinalResult(realTalkData));
         }
-
-        StartCoroutine(EndFinalResult(realTalkData));
     }
 
     /// <summary>
@@ -690,13 +689,11 @@ public class Layout_Talk : L4_LayoutController {
         realTalkData.body = realTalkData.body.Replace("（苗字）", SaveData.GetFamilyName());
 
         text.text = realTalkData.body;
-        // hukidashiWidth is still the value from the previous GetFukidashiImage call, because the
-        // bubble image for this text is picked only in the next statement.
-        transformValue.localPosition = new Vector3(transformValue.localPosition.x, transformValue.localPosition.y + (hukidashiWidth * 0.5f), transformValue.localPosition.z);
 
-        // GetFukidashiImage also sets hukidashiWidth, which the time-text offset below depends on,
-        // so this must run before those positions are computed.
+        // GetFukidashiImage also sets hukidashiWidth, which the text and time-text offsets below
+        // depend on, so this must run before those positions are computed.
         transform.Find("TalkValueBase/TalkValue/GuyMessageManager/MessageParent/" + ajustCount + "/Fukidashi").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/Talk/Image/Fukidashi/NiceGuy/" + GetFukidashiImage(realTalkData.body));//吹き出しのサイズ決めてセット
+        transformValue.localPosition = new Vector3(transformValue.localPosition.x, transformValue.localPosition.y + (hukidashiWidth * 0.5f), transformValue.localPosition.z);
 
         Transform transformText = transform.Find("TalkValueBase/TalkValue/GuyMessageManager/MessageParent/" + ajustCount + "/TimeText");
         TextMeshPro textText = transformText.GetComponent<TextMeshPro>();

@@ -143,8 +143,8 @@ public class Layout_TalkList : L4_LayoutController {
 			
 			//しない場合
 			} else {
-				// Found by name, which is why the clone is named after the character id.
-				Transform niceGuyStoryBase = transform.Find("TalkList/MassageListParent/"+niceGuy.id);
+				// The new row: the old row of the same name is destroyed only after the rebuild.
+				Transform niceGuyStoryBase = newTF;
 
 				niceGuyStoryBase.Find("TextValue").GetComponent<TextMeshPro>().text = "<color=red>オープニングストーリー発生";
 				niceGuyStoryBase.Find("TimeText").gameObject.SetActive(false);
@@ -232,6 +232,7 @@ public class Layout_TalkList : L4_LayoutController {
 		// Banner is hidden while stamina is 10 or more or the saved watch time has not yet passed.
 		if (StaminaModel.GetCorrentStamina() >= 10 || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime() ) {
 			addMovieBase.SetActive(false);
+			ajustPosition = 440f;
 			return;
 		}
 		addMovieBase.SetActive(true);

@@ -25,7 +25,7 @@ public class ScrollTrigger : MonoBehaviour
 		yield return null;
 
 		Transform targetParent = transform.parent;
-		for (int i = 1; i <= 5; i++)
+		for (int i = 1; i <= 5 && targetParent != null; i++)
 		{
 			scrollController = targetParent.GetComponent<ScrollController>();
 			if (scrollController != null) { break; }

@@ -159,7 +159,7 @@ public class StaminaModel {
         SaveData.SetStaminaMaxTime(TimeManager.GetUnixTime() - 1);
         // The stamina held before the refill is kept as extra, so the refill adds a full maximum
         // on top of it.
-        SaveData.SetExtraStaminaNumber(SaveData.GetExtraStaminaNumber() + currentStamina);
+        SaveData.SetExtraStaminaNumber(currentStamina);
         if (GetCorrentStamina() >= GetSmanimaMax() * 2)
         {
             SaveData.SetExtraStaminaNumber((int)GetSmanimaMax());

@@ -17,9 +17,8 @@ public class SubLayout_Debug : L4_LayoutController {
 		GO = L4_Asset.Instantiate("SubLayout_Debug");
 		GO.transform.parent = L4_LayoutRoot.TF;
 
-		// The panel stays only when L4.forceDisableDebugMode is true. Otherwise it is destroyed
-		// right after it is created.
-		if(!L4.forceDisableDebugMode){
+		// The panel is destroyed right after it is created when L4.forceDisableDebugMode is true.
+		if(L4.forceDisableDebugMode){
 			Hide();
 		}
 	}

@@ -150,11 +150,17 @@ public class TalkManager : MonoBehaviour
 			SaveData.SetSensitivityNumber(niceGuyId, playingStageNumber, 0);
 		}
 		SaveData.SetSendChooseNumber(niceGuyId, playingStageNumber, playingStepNumber, choiceNumber);
+		// The answer to the last step ends the stage, as SetStatus reads it.
+		if (playingStepNumber >= realTalkData.maxStepCount)
+		{
+			talkStatus[niceGuyId] = "end";
+			return;
+		}
 		// Advancing the step and restarting the wait clock lets CheckStatus deliver the next
 		// message once it is due.
 		SaveData.SetPlayingStep(niceGuyId, playingStageNumber, playingStepNumber + 1);
 		SaveData.SetWaitStartTime(niceGuyId, TimeManager.GetUnixTime());
-		LocalNotificationSet(realTalkData);
+		LocalNotificationSet(TalkSetting.GetRealTalkData(niceGuyId, playingStageNumber, playingStepNumber + 1));
 
 		talkStatus[niceGuyId] = "waitReceive";
 	}
@@ -499,7 +505,11 @@ public class TalkManager : MonoBehaviour
 				{
 					SaveData.SetWaitStartTime(realNiceGuyData.id, currentTime);
 				}
-				LocalNotificationSet(realTalkData);
+				// The reminder is for the next message; the last step has none.
+				if (watingStep < realTalkData.maxStepCount)
+				{
+					LocalNotificationSet(TalkSetting.GetRealTalkData(realNiceGuyData.id, watingStage, watingStep + 1));
+				}
 				//ここでの値の確認
 
 				Debug.Log("kurumade" + GetTimeUntilSend(realTalkData));

@@ -13,6 +13,7 @@ public class BootTests
         Assert.Contains("Layout_Title(Clone)/Animator/Button_Talk", screen);
         Assert.Contains("Layout_Title(Clone)/Animator/AccountLink", screen);
         Assert.Contains("sound: bgm_taitle (loop)", screen);
+        Assert.Contains("SubLayout_Debug(Clone)/errorStatus", screen);
         game.Run("quit");
         Assert.Contains("\"UserData\"", File.ReadAllText(game.PrefsPath));
     }

@@ -29,8 +29,12 @@ public class ServiceTests
         game.OpenTamura();
         game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 2);
         game.Call("TalkManager", "SelectChoice", "Tamura", 0);
-        Assert.Contains("から新着メッセージがあります", game.Run("pause"));
+        // The reminder is for the next message (step 3), and the last step announces none.
+        Assert.Contains("notification scheduled 10103 at", game.Run("pause"));
         Assert.Contains("notification cancelled", game.Run("resume"));
+        game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 4);
+        game.Call("TalkManager", "CheckStatus");
+        Assert.False(((System.Collections.IDictionary)game.Get("L4_LocalNotificationController", "notificationList")).Contains(10104));
 
         game.Open("Layout_Setting");
         game.Run("tap Info/OFF", "wait 0.5");

@@ -67,6 +67,10 @@ public class ShopTests
         game.Call("SaveData", "SetExtraStaminaNumber", 3);
         game.Call("StaminaModel", "UseStamina", 8, (Action)(() => { }));
         Assert.Equal(45L, game.Call("StaminaModel", "GetCorrentStamina"));
+        // A refill keeps what is held (45 + 3 extra) on top of a full maximum.
+        game.Call("SaveData", "SetExtraStaminaNumber", 3);
+        game.Call("StaminaModel", "SetMaxStamina");
+        Assert.Equal(98L, game.Call("StaminaModel", "GetCorrentStamina"));
 
         game.Call("UserData", "SetLong", "BuyRecoveryActionMaxUpCount", 5L);
         Assert.True((bool)game.Call("StaminaModel", "IsStaminaBuyable"));

@@ -114,6 +114,42 @@ public class TalkRuleTests
         server.Stop();
     }
 
+    /// <summary>Tamura's step, which was far off, falls due now.</summary>
+    static void TamuraDue(Game game, int step)
+    {
+        int now = (int)game.Call("TimeManager", "GetUnixTime");
+        game.Call("SaveData", "SetPlayingStep", "Tamura", 1, step);
+        game.Call("SaveData", "SetWaitStartTime", "Tamura", now + 1000);
+        game.Call("TalkManager", "SetStatus");
+        game.Run("wait 1");
+        game.Call("SaveData", "SetWaitStartTime", "Tamura", now - 10);
+    }
+
+    [Fact]
+    public void TamurasMessageRebuildsYasusRowAndLeavesYasusTalkAlone()
+    {
+        GameServer server = Game.StartServer();
+        Game game = AtTalkList();
+        game.Call("SaveData", "SetOpenCharaFlag", "Yasu", true);
+        game.Open("Layout_TalkList");
+        game.Until("Yasu/TalkUnit");
+        TamuraDue(game, 3);
+        game.Until("週末は空いてる");
+        Assert.Contains("MassageListParent/Yasu/TextValue \"<color=red>オープニングストーリー発生\"", game.Run("wait 0.5", "screen"));
+
+        // Tamura's stage ends at 100% while Yasu's talk is shown: no story panel for Yasu.
+        game.Call("SaveData", "SetOpenStoryFlag", "Yasu", true);
+        game.Call("SaveData", "SetSensitivityNumber", "Tamura", 1, 20);
+        game.Open("Layout_TalkList");
+        game.Until("Yasu/TalkUnit");
+        game.Run("tap Yasu/TalkUnit");
+        game.Until("Send/base_ChooseValue0/TextValue");
+        TamuraDue(game, 4);
+        Assert.Contains("Tamura　←のIDからメッセージ届きました in talk", game.Run("wait 3"));
+        Assert.DoesNotContain("WatchStory/WatchMovieButton", game.Run("screen"));
+        server.Stop();
+    }
+
     [Fact]
     public void CharactersUnlockAsEarlierOnesReachTheirChapters()
     {
