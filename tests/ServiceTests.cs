@@ -33,7 +33,9 @@ public class ServiceTests
         Assert.Contains("notification scheduled 10103 at", game.Run("pause"));
         Assert.Contains("notification cancelled", game.Run("resume"));
         game.Call("SaveData", "SetPlayingStep", "Tamura", 1, 4);
+        game.Call("SaveData", "SetWaitStartTime", "Tamura", 0);
         game.Call("TalkManager", "CheckStatus");
+        Assert.Equal("end", game.Call("TalkManager", "GetStatus", "Tamura"));
         Assert.False(((System.Collections.IDictionary)game.Get("L4_LocalNotificationController", "notificationList")).Contains(10104));
 
         game.Open("Layout_Setting");
