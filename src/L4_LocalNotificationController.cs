@@ -83,6 +83,9 @@ public class L4_LocalNotificationController : MonoBehaviour
     /// </summary>
     public static void CancelAllLocalNotification()
     {
+        // Loads and cancels with the OS what an earlier session saved, before the list is dropped.
+        Initialize();
+
         //新品登録リスト
         notificationList = new Dictionary<int, Notification>();
         //データの上書き

@@ -14,10 +14,12 @@ public class Layout_InputName : L4_LayoutController
        L4_Sound.StopBGM(0.5f);
        if(!L4.forceDisableDebugMode) SubLayout_Debug.View(); // デバックボタン表示
 
-       // The OK button is hidden until both the family and first names are non-empty. It is never
-       // shown again in this code, so it relies on starting out active.
+       // The OK button is hidden until both the family and first names are non-empty, and shown
+       // again once they are.
        if(SaveData.GetFamilyName() == string.Empty || SaveData.GetFirstName() == string.Empty){
            transform.Find("ok").gameObject.SetActive(false);
+       }else{
+           transform.Find("ok").gameObject.SetActive(true);
        }
 
        #region FamilyColider

@@ -239,6 +239,8 @@ public class Layout_InputName2 : L4_LayoutController
                 SaveData.SetFirstName(inputName.text);
                 L4_LayoutController.ChangeLayout("Layout_InputName");
             }
+            // As with BackDirection, the saved name is not carried over if this layout is shown again.
+            nameTextList = new List<string>();
             L4_Sound.PlaySE("se_tap");
         });
 
