@@ -67,8 +67,8 @@ public class Layout_InputName : L4_LayoutController
 
        #endregion
 
-       ((TMP_Text)Find("FamilyColider/Family").GetComponent<TextMeshPro>()).text = SaveData.GetFamilyName();
-        ((TMP_Text)Find("FirstColider/First").GetComponent<TextMeshPro>()).text = SaveData.GetFirstName();
+       Find("FamilyColider/Family").GetComponent<TextMeshPro>().text = SaveData.GetFamilyName();
+        Find("FirstColider/First").GetComponent<TextMeshPro>().text = SaveData.GetFirstName();
        
        yield return null;
    }

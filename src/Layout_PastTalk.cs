@@ -290,7 +290,7 @@ public class Layout_PastTalk : L4_LayoutController
     float SetGuageValue(float min, float max, int nowValueNumber, int maxNumber)
     {
         float guageWidth = max - min;
-        float nowValueRateOn100 = (float)nowValueNumber / (float)maxNumber;
+        float nowValueRateOn100 = (float)nowValueNumber / maxNumber;
         float gauge = guageWidth * nowValueRateOn100;
         if (min + gauge >= max)
         {

@@ -25,7 +25,7 @@ public class Layout_Setting : L4_LayoutController
         Find("ScrollObjects").GetComponent<ScrollController>().minY = 0;
         Find("ScrollObjects").GetComponent<ScrollController>().maxY = 0;
 
-        ((TMP_Text)Find("ScrollObjects/userID").GetComponent<TextMeshPro>()).text = "ユーザーID : "+UserData.userId;
+        Find("ScrollObjects/userID").GetComponent<TextMeshPro>().text = "ユーザーID : "+UserData.userId;
         L4_ClickEvent.SetOnClickEvent(Find("ScrollObjects/name/change"), () =>
         {
             ChangeLayout("Layout_InputName");
@@ -108,7 +108,7 @@ public class Layout_Setting : L4_LayoutController
     {
         nameText = Find("ScrollObjects/name/TextValue").GetComponent<TextMeshPro>();
         nameText.text = SaveData.GetFamilyName() + "   " + SaveData.GetFirstName();
-        int width = Convert.ToInt32(nameText.text.Length);
+        int width = nameText.text.Length;
         if(width > 14)
         {
             nameText.fontSize = 250 - (width-10) * (width-10);

@@ -122,7 +122,7 @@ public class Layout_Title : L4_LayoutController
     {
         Show("AntiClick");
 
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n0/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n0/10";
 
 
 
@@ -164,7 +164,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle2()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n1/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n1/10";
         // The label shows how many bundles are already done, so this step reads 1/10 while bundle
         // 2 loads.
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_2", ()=>{
@@ -179,7 +179,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle3()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n2/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n2/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_3", ()=>{
 
         }, ()=>{
@@ -191,7 +191,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle4()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n3/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n3/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_4", ()=>{
 
         }, ()=>{
@@ -204,7 +204,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle5()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n4/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n4/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Kubo", ()=>{
 
         }, ()=>{
@@ -216,7 +216,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle6()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n5/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n5/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Kurihara", ()=>{
 
         }, ()=>{
@@ -228,7 +228,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle7()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n6/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n6/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Profile", ()=>{
 
         }, ()=>{
@@ -240,7 +240,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle8()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n7/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n7/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Tamura", ()=>{
 
         }, ()=>{
@@ -252,7 +252,7 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle9()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n8/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n8/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Vikuter", ()=>{
 
         }, ()=>{
@@ -264,11 +264,11 @@ public class Layout_Title : L4_LayoutController
 
     void GameStart_AssetBundle10()
     {
-        ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n9/10";
+        Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n9/10";
         L4_Asset.DownloadAssetBundle ("IkemenTalkAsset_Yasu", ()=>{
 
         }, ()=>{
-            ((TextMeshPro)Find("AntiClick/TextValue").GetComponent<TextMeshPro>()).text = "Loading...\n10/10";
+            Find("AntiClick/TextValue").GetComponent<TextMeshPro>().text = "Loading...\n10/10";
             // Every bundle has finished by this point, so the next layout can use them.
             Debug.Log("ログイン処理後"+SaveData.GetIsFirstStartFlag());
 

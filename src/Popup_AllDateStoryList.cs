@@ -46,7 +46,7 @@ public class Popup_AllDateStoryList : L4_LayoutController
 
 	void SetImage()
 	{
-		((TMPro.TMP_Text)transform.Find("Name").GetComponent<TMPro.TextMeshPro>()).text = NiceGuySetting.GetRealNiceGuyData (niceGuyId).fullName;
+		transform.Find("Name").GetComponent<TMPro.TextMeshPro>().text = NiceGuySetting.GetRealNiceGuyData (niceGuyId).fullName;
 	}
 
 }

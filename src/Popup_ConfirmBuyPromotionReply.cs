@@ -34,8 +34,8 @@ public class Popup_ConfirmBuyPromotionReply : L4_LayoutController
     {
 		
 		
-		((TMPro.TMP_Text)Find("before").gameObject.GetComponent<TMPro.TextMeshPro>()).text = ""+DiaModel.diaCount;
-		((TMPro.TMP_Text)Find("after").gameObject.GetComponent<TMPro.TextMeshPro>()).text = ""+(DiaModel.diaCount - 200);
+		Find("before").gameObject.GetComponent<TMPro.TextMeshPro>().text = ""+DiaModel.diaCount;
+		Find("after").gameObject.GetComponent<TMPro.TextMeshPro>().text = ""+(DiaModel.diaCount - 200);
 
 		L4_ClickEvent.SetOnClickEvent(Find("peke"), ()=>
 			{

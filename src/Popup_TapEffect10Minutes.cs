@@ -38,8 +38,8 @@ public class Popup_TapEffect10Minutes : L4_LayoutController {
 	/// </summary>
 	public override IEnumerator OnActiveLayout() {
 
-        ((TextMeshPro)transform.Find("before").GetComponent<TextMeshPro>()).text = string.Empty + DiaModel.diaCount;
-        ((TextMeshPro)transform.Find("after").GetComponent<TextMeshPro>()).text = string.Empty + (DiaModel.diaCount - 200);
+        transform.Find("before").GetComponent<TextMeshPro>().text = string.Empty + DiaModel.diaCount;
+        transform.Find("after").GetComponent<TextMeshPro>().text = string.Empty + (DiaModel.diaCount - 200);
 
         L4_ClickEvent.SetOnClickEvent(Find("peke"), () =>
         {

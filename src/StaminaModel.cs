@@ -192,7 +192,7 @@ public class StaminaModel {
         //幅
         float width = max - min;
         //今この割合
-        float nowRateValue = (float)nowValueNumber/(float)maxNumber;
+        float nowRateValue = (float)nowValueNumber/maxNumber;
         //幅の割合
         float addValue = width * nowRateValue;
 

@@ -99,7 +99,7 @@ public class SubLayout_Footer : L4_LayoutController {
 	private void SetCampainImage(){
 		// Seconds left divided by 86400 and rounded up. For example, 90000 seconds gives 2 days,
 		// and a past end time gives 0 or less.
-		double day = Math.Ceiling((double)((SaveData.GetStartDashEndTime() - ServerTime.GetUnixTime()) / 86400f));
+		double day = Math.Ceiling((SaveData.GetStartDashEndTime() - ServerTime.GetUnixTime()) / 86400f);
 
 		// This method only ever activates the banner. After the campaign, or when the start dash
 		// is enabled, the banner keeps its prefab state.

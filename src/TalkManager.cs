@@ -203,13 +203,13 @@ public class TalkManager : MonoBehaviour
 	{
 		// Example: 40 of a 50 total gives 0.8. A total of 0 yields infinity or NaN from float
 		// division, not an exception.
-		float persent = (float)SaveData.GetSensitivityNumber(niceGuyId, stageNumber) / (float)TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
+		float persent = (float)SaveData.GetSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
 		return persent;
 	}
 
 	public static float FinalHeatrationTotal(string niceGuyId, int stageNumber)
 	{
-		float persent = (float)SaveData.GetFinalSensitivityNumber(niceGuyId, stageNumber) / (float)TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
+		float persent = (float)SaveData.GetFinalSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
 		return persent;
 	}
 
