@@ -43,9 +43,9 @@ public class AssetList
 
         if (serverNumber == -1)
         {
-            // The upper bound of the integer Range is exclusive, so this yields 0–4, one index per
-            // entry in assetServers. Change it if the server list changes length.
-            serverNumber = UnityEngine.Random.Range(0, 5);
+            // The upper bound of the integer Range is exclusive, so this yields one index per entry
+            // in assetServers.
+            serverNumber = UnityEngine.Random.Range(0, assetServers.Length);
             UnityEngine.PlayerPrefs.SetInt("L4_Asset_ServerNumber", serverNumber);
         }
 
@@ -144,13 +144,11 @@ public class AssetList
         L4_Asset.Add("SubLayout_MyAd", L4_Asset.AssetType.Resources, "Scenes/MainScene/SubLayout/MyAd", string.Empty);
 
         // AssetBundle
-        for(int i = 0; i < 5; i++)
+        for(int i = 0; i < ikemenList.Length; i++)
         {
-            // The loop bounds 5 and 8 are the lengths of ikemenList and expressionList. Adding a
-            // character or an expression means changing these bounds too. This line registers each
-            // character's base portrait, keyed "Name_Name".
+            // This line registers each character's base portrait, keyed "Name_Name".
             L4_Asset.Add(ikemenList[i] + "_" + ikemenList[i], L4_Asset.AssetType.AssetBundle, "IkemenTalkAsset_" + ikemenList[i], string.Empty);
-            for(int j = 0; j < 8; j++)
+            for(int j = 0; j < expressionList.Length; j++)
             {
                 // The face image for each character and expression comes from that character's own
                 // bundle. The eye and mouth parts come from Resources.

@@ -52,7 +52,7 @@ public class Layout_Shop : L4_LayoutController
             // A repeat tap after buying does nothing, not even the tap sound.
             if (SaveData.GetBuyHurryUpReplyFlag() == true) return;
 
-            if(DiaModel.IsEnableBuy(200) == false)
+            if(DiaModel.IsEnableBuy(TapEffectSetting.tapEffectPrime) == false)
             {
                 Popup_LackDia.View();
                 L4_Sound.PlaySE("se_tap", 1);

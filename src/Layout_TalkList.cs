@@ -229,8 +229,8 @@ public class Layout_TalkList : L4_LayoutController {
 
 		GameObject addMovieBase = transform.Find("TalkList/AddMovieBase").gameObject;
 
-		// Banner is hidden while stamina is 10 or more or the saved watch time has not yet passed.
-		if (StaminaModel.GetCorrentStamina() >= 10 || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime() ) {
+		// Banner is hidden while stamina is enough or the saved watch time has not yet passed.
+		if (StaminaModel.GetCorrentStamina() >= StaminaModel.enableWatchMovieStamina || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime() ) {
 			addMovieBase.SetActive(false);
 			ajustPosition = 440f;
 			return;

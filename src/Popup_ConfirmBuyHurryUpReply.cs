@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Confirms spending 200 dia. The display amount and use_dia must be changed together.
+/// Confirms spending tapEffectPrime dia on the hurry-up reply.
 /// </summary>
 public class Popup_ConfirmBuyHurryUpReply : L4_LayoutController
 {
@@ -35,7 +35,7 @@ public class Popup_ConfirmBuyHurryUpReply : L4_LayoutController
 		
 		
 		Find("before").gameObject.GetComponent<TMPro.TextMeshPro>().text = ""+DiaModel.diaCount;
-		Find("after").gameObject.GetComponent<TMPro.TextMeshPro>().text = ""+(DiaModel.diaCount - 200);
+		Find("after").gameObject.GetComponent<TMPro.TextMeshPro>().text = ""+(DiaModel.diaCount - TapEffectSetting.tapEffectPrime);
 
 		L4_ClickEvent.SetOnClickEvent(Find("peke"), ()=>
 			{
@@ -63,7 +63,7 @@ public class Popup_ConfirmBuyHurryUpReply : L4_LayoutController
 
 	void BuyAction()
 	{
-		int use_dia = 200;
+		int use_dia = TapEffectSetting.tapEffectPrime;
 		Dictionary<string,string> tmpRewardDic = new Dictionary<string, string>();
 		// The reward key and the purchase id passed to UseDia are the same string.
 		tmpRewardDic.Add("BuyHurryUpReplyFlag", "1");

@@ -54,16 +54,14 @@ public class Popup_ConfirmGoStory : L4_LayoutController
 		}), false);
 		L4_ClickEvent.SetOnClickEvent(Find("SusumeruButton"), new Action(delegate
 		{
-			// The check and the charge use a fixed 100 while the preview uses storyWatchPrice, so
-			// the shown "after" value only matches when the two are equal.
-			if (!DiaModel.IsEnableBuy(100))
+			if (!DiaModel.IsEnableBuy(DiaModel.storyWatchPrice))
 			{
 				Popup_LackDia.View();
 				return;
 			}
 			// Unlocking and closing happen only in the success callback, so the popup stays open
 			// until the charge is confirmed.
-			DiaAPI.UseDia(100, new Dictionary<string, string>(), "GoStory", delegate
+			DiaAPI.UseDia(DiaModel.storyWatchPrice, new Dictionary<string, string>(), "GoStory", delegate
 			{
 				Debug.Log(talkingGuy + "   " + storyID);
 				SaveData.SetIsEnableWatchStory(talkingGuy, storyID, flag: true);

@@ -51,7 +51,6 @@ public class Popup_RegretTalkEnd : L4_LayoutController
 		}), false);
 		L4_ClickEvent.SetOnClickEvent(Find("GoStartButton"), new Action(delegate
 		{
-			// The pre-check uses storyWatchPrice, while the confirm popup charges a fixed 100.
 			if (!DiaModel.IsEnableBuy(DiaModel.storyWatchPrice))
 			{
 				Popup_LackDia.View();

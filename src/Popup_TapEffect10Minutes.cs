@@ -33,13 +33,13 @@ public class Popup_TapEffect10Minutes : L4_LayoutController {
     }
 
 	/// <summary>
-	/// Shows the gem balance now and after paying 200. For example, 350 shows 150, and 150 shows
-	/// -50 because the value is not clamped.
+	/// Shows the gem balance now and after paying tapEffectPrime. For example, 350 shows 150, and
+	/// 150 shows -50 because the value is not clamped.
 	/// </summary>
 	public override IEnumerator OnActiveLayout() {
 
         transform.Find("before").GetComponent<TextMeshPro>().text = string.Empty + DiaModel.diaCount;
-        transform.Find("after").GetComponent<TextMeshPro>().text = string.Empty + (DiaModel.diaCount - 200);
+        transform.Find("after").GetComponent<TextMeshPro>().text = string.Empty + (DiaModel.diaCount - TapEffectSetting.tapEffectPrime);
 
         L4_ClickEvent.SetOnClickEvent(Find("peke"), () =>
         {
@@ -50,8 +50,7 @@ public class Popup_TapEffect10Minutes : L4_LayoutController {
         //10分間短くする
         L4_ClickEvent.SetOnClickEvent(Find("BuyButton"), () =>
         {
-            // Keep this cost equal to the 200 subtracted in the "after" text.
-            int useDia = 200;
+            int useDia = TapEffectSetting.tapEffectPrime;
             Dictionary<string, string> formData = new Dictionary<string, string>();
             formData.Add("BuyHurryUpReplyFlag", "1");
             // TapEffectUp runs only in the success callback. Hide runs straight away, without
