@@ -29,20 +29,20 @@ public class AccountLink
 				//リクエストが成功した際の処理
 				Dictionary<string, object> pairs = response as Dictionary<string, object>;
 
-				bool pase = false;//存在しない
+				bool exists = false;//存在しない
 
 				// A response that is not a JSON object is reported as "no data" and not as an
 				// error.
 				if (pairs == null)
 				{
-					successAction(pase);
+					successAction(exists);
 					return;
 				}
 
 				//キーが含まれていたら
 				if (pairs.ContainsKey("id"))
 				{
-					pase = true;//存在する
+					exists = true;//存在する
 
 					oldId = (string)pairs["id"];
 					// lastUpdateTime must arrive as a numeric string; a missing key or a
@@ -50,7 +50,7 @@ public class AccountLink
 					oldLastUpdateTime = int.Parse((string)pairs["lastUpdateTime"]);
 				}
 
-				successAction.Invoke(pase);//処理成功
+				successAction.Invoke(exists);//処理成功
 			};
 
 		//リクエストが失敗した際の処理
@@ -64,7 +64,7 @@ public class AccountLink
 	}
 
 	//引き継ぎする
-	public static void CheckExistGameData(string targetId, string uniqueKey,
+	public static void LinkGameData(string targetId, string uniqueKey,
 	Action successAction)
 	{
 		var values = new Dictionary<string, object>();

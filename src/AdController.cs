@@ -158,7 +158,7 @@ public class AdController : MonoBehaviour {
     /// <summary>
     /// 広告を見たことにする
     /// </summary>
-    public static void UnityAditorAdd() {
+    public static void UnityEditorAdd() {
         if (movieAdId == 1) {
             mainThreadAction = () => {
                 SaveData.SetWatchMovieTime(TimeManager.GetUnixTime() + StaminaModel.enableWatchMovieTime);

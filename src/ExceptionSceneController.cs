@@ -14,11 +14,11 @@ public class ExceptionSceneController : MonoBehaviour
        string[] logLines = allLogText.Split(',');
        string logText = string.Empty;
        foreach(string line in logLines){
-           string line2 = line;
-           for(; line2.Length > 60; line2 = line2.Substring(60)){
-               logText += line2.Substring(0, 60) + '\n';
+           string restOfLine = line;
+           for(; restOfLine.Length > 60; restOfLine = restOfLine.Substring(60)){
+               logText += restOfLine.Substring(0, 60) + '\n';
            }
-           logText += line2 + '\n';
+           logText += restOfLine + '\n';
        }
 
        transform.Find("Text").GetComponent<TextMesh>().text = logText;

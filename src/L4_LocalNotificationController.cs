@@ -46,10 +46,10 @@ public class L4_LocalNotificationController : MonoBehaviour
         Initialize();
 
         //UNIX時間計算
-        System.DateTime epochTdNa = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
         // Stores an absolute UTC Unix time in seconds. For example, now 1000 plus a delay of 60
         // gives 1060.
-        System.TimeSpan span = System.DateTime.UtcNow.AddSeconds(setAfterTimeSecond) - epochTdNa;
+        System.TimeSpan span = System.DateTime.UtcNow.AddSeconds(setAfterTimeSecond) - epoch;
 
         //予約
         notificationList[primaryKey] = new Notification()
@@ -69,10 +69,10 @@ public class L4_LocalNotificationController : MonoBehaviour
     //セット予定時間(秒)
     public static void SetLocalNotificationByUnixTime(int unixTime, int primaryKey, string setString)
     {
-        System.DateTime epochTdNa = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 
         //何秒後かを算出して
-        int delay = unixTime - (int)(System.DateTime.UtcNow - epochTdNa).TotalSeconds;
+        int delay = unixTime - (int)(System.DateTime.UtcNow - epoch).TotalSeconds;
 
         //上のメソッドにぶん投げ
         SetLocalNotificationByAfterTime(delay, primaryKey, setString);
@@ -123,8 +123,8 @@ public class L4_LocalNotificationController : MonoBehaviour
     private void AndroidSet()
     {
         //UNIX時間計算
-        System.DateTime epochTdNa = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        int unixTime = (int)(System.DateTime.UtcNow - epochTdNa).TotalSeconds;
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        int unixTime = (int)(System.DateTime.UtcNow - epoch).TotalSeconds;
 
         foreach (var item in notificationList)
         {
@@ -152,8 +152,8 @@ public class L4_LocalNotificationController : MonoBehaviour
         var str = PlayerPrefs.GetString("L4_LocalNotificationController", string.Empty);
 
         //次回呼出予定の予定時間帯取得
-        System.DateTime epochTdNa = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        int unixTime = (int)(System.DateTime.UtcNow - epochTdNa).TotalSeconds;
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        int unixTime = (int)(System.DateTime.UtcNow - epoch).TotalSeconds;
 
 
         //非同期で仕事したりタスクフラグ作ったりできないので，

@@ -185,9 +185,9 @@ public class L4_MonoBehaviour : MonoBehaviour
 	{
 		// StopAnimation changes only isAnimating, not animations, so enumerating animations here
 		// does not invalidate the enumerator.
-		foreach( KeyValuePair< string, Coroutine > N in animations )
+		foreach( KeyValuePair< string, Coroutine > item in animations )
 		{
-			StopAnimation( N.Key );
+			StopAnimation( item.Key );
 		}
 	}
 }

@@ -75,7 +75,7 @@ public class Layout_AccountLinkOriginal : L4_LayoutController
         // 連携先が存在してるか確認 (リクエストで)
         AccountLink.CheckExistGameData(gameCenterId, (flag) => {
             if( !flag ){ // 連携先にデータがない
-                AccountLink.CheckExistGameData(UserData.userId, gameCenterId, () =>{
+                AccountLink.LinkGameData(UserData.userId, gameCenterId, () =>{
                     // ココにくるという事は　連携できてるから
                     // 連携されたフラグを立てる(戻るボタン戻っても正常に出せるようにするため)
                     PlayerPrefs.SetInt("iOS_AccountLinked",1);

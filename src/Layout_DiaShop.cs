@@ -6,7 +6,7 @@ using System;
 
 public class Layout_DiaShop : L4_LayoutController
 {
-   private float maxYpostion;
+   private float maxYPosition;
    /// <summary>
    /// Stays 0 unless a start dash offer is shown, in which case every regular row is pushed down by
    /// one row height of 205.
@@ -112,8 +112,8 @@ public class Layout_DiaShop : L4_LayoutController
 
             // With no start dash, rows sit at y = 300, 95, -110 and -315. With a start dash, they
             // sit at 95 to -520, below the offer at 300.
-            maxYpostion = 300-ajustStartPosition-(i_copy*205);
-            diaChild.transform.localPosition = new Vector3(0, maxYpostion,diaChild.transform.localPosition.z);
+            maxYPosition = 300-ajustStartPosition-(i_copy*205);
+            diaChild.transform.localPosition = new Vector3(0, maxYPosition,diaChild.transform.localPosition.z);
 
             diaTF.Find(diaChild.name + "/TextValue").GetComponent<TextMeshPro>().text = "ダイヤ "+diaValueList[i_copy] + "個";
             diaTF.Find(diaChild.name + "/button/TextValue").GetComponent<TextMeshPro>().text = "¥ "+diaPriceList[i_copy];
@@ -129,14 +129,14 @@ public class Layout_DiaShop : L4_LayoutController
 
        var Buttons = transform.Find("DiaDataManager/Buttons");
 
-       // maxYpostion ends as the y of the last row, so the buttons sit 150 units below it and the
+       // maxYPosition ends as the y of the last row, so the buttons sit 150 units below it and the
        // scroll limit stretches just past them.
-       Buttons.localPosition = new Vector3(Buttons.localPosition.x, maxYpostion - 150, Buttons.localPosition.z);
+       Buttons.localPosition = new Vector3(Buttons.localPosition.x, maxYPosition - 150, Buttons.localPosition.z);
 
-       Find("DiaDataManager").GetComponent<ScrollController>().maxY = -maxYpostion - 154;
+       Find("DiaDataManager").GetComponent<ScrollController>().maxY = -maxYPosition - 154;
 
        // The template row stays in the scene but hidden. A list that is empty with no start dash
-       // would leave maxYpostion at its previous value.
+       // would leave maxYPosition at its previous value.
        diaBase.SetActive(false);
    }
 
@@ -164,8 +164,8 @@ public class Layout_DiaShop : L4_LayoutController
        diaTF.Find(diaChild.name + "/TextValue").GetComponent<TextMeshPro>().text = "ダイヤ 1000個";
        diaTF.Find(diaChild.name + "/button/TextValue").GetComponent<TextMeshPro>().text = "¥ 240";
 
-       maxYpostion = 300;
-       diaChild.transform.localPosition = new Vector3(0, maxYpostion, diaChild.transform.localPosition.z);
+       maxYPosition = 300;
+       diaChild.transform.localPosition = new Vector3(0, maxYPosition, diaChild.transform.localPosition.z);
 
 
        L4_ClickEvent.SetOnClickEvent(Find("DiaDataManager/DaiaDataParant/startDash/button"), () => {

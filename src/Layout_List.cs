@@ -44,7 +44,7 @@ public class Layout_List : L4_LayoutController
     }
 
 
-    float maxYpostion;
+    float maxYPosition;
     void SetImage()
     {
         RealNiceGuyData[] niceGuyList = NiceGuyModel.GetEnableNiceGuyList();
@@ -62,8 +62,8 @@ public class Layout_List : L4_LayoutController
             stage = SaveData.GetPlayingStage(guyData.id);
             // Each row is 145 units lower than the one above. The third row, with lineCount 2,
             // sits at 437.5-290 = 147.5.
-            maxYpostion = 437.5f - lineCount * 145;
-            newGO.transform.localPosition = new Vector3(0, maxYpostion, 0);
+            maxYPosition = 437.5f - lineCount * 145;
+            newGO.transform.localPosition = new Vector3(0, maxYPosition, 0);
 
             //名前
             parentTF.Find(newGO.name + "/name").GetComponent<TextMeshPro>().text = guyData.fullName;
@@ -74,7 +74,7 @@ public class Layout_List : L4_LayoutController
 
             // Converts the affection ratio to a whole percentage by truncating. For example, 0.456
             // becomes "45".
-            System.String numberToString = System.String.Empty + (int)(TalkManager.HeatrationTotal(guyData.id,stage)*100);
+            System.String numberToString = System.String.Empty + (int)(TalkManager.HeartRatioTotal(guyData.id,stage)*100);
             parentTF.Find(newGO.name + "/ChapterEnjoyment").GetComponent<TextMeshPro>().text = numberToString + "%";
 
 

@@ -273,14 +273,14 @@ public class Layout_PastTalk : L4_LayoutController
     void SetHeartValue(string niceGuyId, int stageNumber)
     {
         //レイアウトの開発向けなので、標準版の好感度の計算は使いません
-        int presentHertVeryPart = (int)(TalkManager.HeatrationTotal(niceGuyId, stageNumber) * 100);
+        int heartValue = (int)(TalkManager.HeartRatioTotal(niceGuyId, stageNumber) * 100);
 
-        Debug.Log("このステージの履歴みています" + stageNumber + "    " + presentHertVeryPart);
+        Debug.Log("このステージの履歴みています" + stageNumber + "    " + heartValue);
 
-        transform.Find("Header/EnjoyMent/Number").GetComponent<TextMeshPro>().text = presentHertVeryPart+ "<size=200>%";
+        transform.Find("Header/EnjoyMent/Number").GetComponent<TextMeshPro>().text = heartValue+ "<size=200>%";
 
         Transform heartTF = this.transform.Find("Header/EnjoyMent/HeartBaseBlack");
-        heartTF.localPosition = new Vector3(heartTF.localPosition.x, SetGuageValue(590, 691, presentHertVeryPart, 100), heartTF.localPosition.z);
+        heartTF.localPosition = new Vector3(heartTF.localPosition.x, SetGuageValue(590, 691, heartValue, 100), heartTF.localPosition.z);
     }
 
     /// <summary>

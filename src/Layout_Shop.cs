@@ -144,8 +144,8 @@ public class Layout_Shop : L4_LayoutController
         // numbers.
         if(StaminaModel.IsStaminaBuyable() == true)
         {
-            TF.Find("ScrollObjects/MaxUpAction/before").GetComponent<TextMeshPro>().text = string.Empty + StaminaModel.GetSmanimaMax();
-            TF.Find("ScrollObjects/MaxUpAction/after").GetComponent<TextMeshPro>().text = string.Empty + (StaminaModel.GetSmanimaMax() + StaminaModel.staminaMaxIncreaseAtOneLevel);
+            TF.Find("ScrollObjects/MaxUpAction/before").GetComponent<TextMeshPro>().text = string.Empty + StaminaModel.GetStaminaMax();
+            TF.Find("ScrollObjects/MaxUpAction/after").GetComponent<TextMeshPro>().text = string.Empty + (StaminaModel.GetStaminaMax() + StaminaModel.staminaMaxIncreaseAtOneLevel);
         }
         else
         {
@@ -183,10 +183,10 @@ public class Layout_Shop : L4_LayoutController
     {
         // Days left in the start-dash campaign, rounded up: 90000 seconds left gives 90000/86400 =
         // 1.04, shown as 2 days; 0 or less means it has ended.
-        var remainingLongOun = Math.Ceiling((SaveData.GetStartDashEndTime() - ServerTime.GetUnixTime()) / 86400f);
+        var remainingDays = Math.Ceiling((SaveData.GetStartDashEndTime() - ServerTime.GetUnixTime()) / 86400f);
         // The campaign badge stays in its current state when the campaign has ended or the
         // start-dash flag is set.
-        if(remainingLongOun <= 0 || SaveData.GetIsEnabelStartDash() == true)
+        if(remainingDays <= 0 || SaveData.GetIsEnabelStartDash() == true)
         {
             return;
         }

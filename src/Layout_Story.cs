@@ -312,7 +312,7 @@ public class Layout_Story : L4_LayoutController
             }
         }
 
-        UniqueParturn(splited);
+        UniquePattern(splited);
 
         // A non-empty field 2 shows the character. An empty one fades the character out if it was
         // faded in, or otherwise just hides it.
@@ -423,7 +423,7 @@ public class Layout_Story : L4_LayoutController
         }
     }
 
-    void UniqueParturn(string[] splited)
+    void UniquePattern(string[] splited)
     {
         if (splited[0] == "……")
         {

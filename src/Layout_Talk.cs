@@ -60,7 +60,7 @@ public class Layout_Talk : L4_LayoutController {
         self = this;
 
         L4_ClickEvent.SetOnClickEvent(Find("Buttons/Button_Use"), () => {
-            if(StaminaModel.GetCorrentStamina() < 5){
+            if(StaminaModel.GetCurrentStamina() < 5){
                 Popup_LackAction.View();
             } else {
                 StaminaModel.UseStamina(5, () => {
@@ -202,16 +202,16 @@ public class Layout_Talk : L4_LayoutController {
         L4_ClickEvent.SetOnClickEvent(Find("MessageInput/Receive/HurryUpButton"), () => {
             // Each tap starts from 1 and multiplies for an active talk boost and the bought
             // hurry-up, so both together stack.
-            int effeectNumber = 1;
+            int effectNumber = 1;
             ringWhiteTF.gameObject.SetActive(true);
             if (tapEffectUpFlag == true) {
-                effeectNumber *= TapEffectSetting.tapeffectNumberByTalk;
+                effectNumber *= TapEffectSetting.tapeffectNumberByTalk;
             }
             if (SaveData.GetBuyHurryUpReplyFlag() == true)
             {
-                effeectNumber *= TapEffectSetting.tapeffectNumberByShop;
+                effectNumber *= TapEffectSetting.tapeffectNumberByShop;
             }
-            Debug.Log("タップ上昇数" + effeectNumber);
+            Debug.Log("タップ上昇数" + effectNumber);
             _hurryUpAnim.Play("hurryUp_anime", 0, 0.0f);
             // Converts the touch point into the button's local space; the +7 and +301 offsets and
             // 0.01 scale must match the effect position in the next line.
@@ -220,8 +220,8 @@ public class Layout_Talk : L4_LayoutController {
 
             // Taps move the unread deadline earlier by the multiplied count and add the same
             // amount to the remind count.
-            SaveData.SetRemindCount(talkingGuy.id, SaveData.GetRemindCount(talkingGuy.id) + effeectNumber);
-            SaveData.SetMidokuTime(talkingGuy.id, SaveData.GetMidokuTime(talkingGuy.id) - effeectNumber);
+            SaveData.SetRemindCount(talkingGuy.id, SaveData.GetRemindCount(talkingGuy.id) + effectNumber);
+            SaveData.SetMidokuTime(talkingGuy.id, SaveData.GetMidokuTime(talkingGuy.id) - effectNumber);
         }, true);
 
         //最初からをクリックした時のイベント
@@ -354,10 +354,10 @@ public class Layout_Talk : L4_LayoutController {
         // ajustPosition -35 gives 540 - 270 - 35 = 235.
         mostUnderPosiotion = ajustPosition + 540 - (90 * ajustCount);
         watchStoryTF.localPosition = new Vector3(watchStoryTF.localPosition.x,mostUnderPosiotion, watchStoryTF.localPosition.z);
-        Debug.Log(StaminaModel.GetCorrentStamina() + "StaminaModel.GetCorrentStamina()   " + StaminaModel.enableWatchMovieStamina + "StaminaModel.enableWatchMovieStamina   " + SaveData.GetWatchMovieTime() + "SaveData.GetWatchMovieTime()          " + TimeManager.GetUnixTime() + " TimeManager.GetUnixTime()");
+        Debug.Log(StaminaModel.GetCurrentStamina() + "StaminaModel.GetCurrentStamina()   " + StaminaModel.enableWatchMovieStamina + "StaminaModel.enableWatchMovieStamina   " + SaveData.GetWatchMovieTime() + "SaveData.GetWatchMovieTime()          " + TimeManager.GetUnixTime() + " TimeManager.GetUnixTime()");
         // The stamina-by-movie button hides when stamina already suffices or a movie was watched
         // recently.
-        if (StaminaModel.GetCorrentStamina() >= StaminaModel.enableWatchMovieStamina || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime())
+        if (StaminaModel.GetCurrentStamina() >= StaminaModel.enableWatchMovieStamina || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime())
         {
             thisTF.Find("TalkValueBase/TalkValue/WatchStory/RecoveryActionWatchMovieButton").gameObject.SetActive(false);
         }
@@ -609,20 +609,20 @@ public class Layout_Talk : L4_LayoutController {
             // Copied per iteration so each press handler keeps its own choice index.
             int i_copy = i;
 
-            Transform i_copy_ChooseValueTF = transform.Find("MessageInput/Send/base_ChooseValue" + i);
+            Transform chooseValueTF = transform.Find("MessageInput/Send/base_ChooseValue" + i);
 
-            TextMeshPro textMeshPro = i_copy_ChooseValueTF.Find("TextValue").GetComponent<TextMeshPro>();
+            TextMeshPro textMeshPro = chooseValueTF.Find("TextValue").GetComponent<TextMeshPro>();
             textMeshPro.text = realTalkData.choiceSettingBase[i].body;
 
             //プロモーション返信が購入済み、そしてONの場合で表示された時
             if (SaveData.GetBuyPromotionReplyFlag() == true && SaveData.GetOnPromotionReplyFlag() == true && realTalkData.choiceSettingBase[i].sensitivity == 1) {
-                i_copy_ChooseValueTF.Find("BudSelect").gameObject.SetActive(true);
-                badSelectTF = i_copy_ChooseValueTF;
+                chooseValueTF.Find("BudSelect").gameObject.SetActive(true);
+                badSelectTF = chooseValueTF;
                 L4_ClickEvent.SetOnPressEvent(transform.Find("MessageInput/Send/base_ChooseValue" + i), () => {
                     Popup_OffPromotionReply.View();
                 }, true);
             } else {
-                i_copy_ChooseValueTF.Find("BudSelect").gameObject.SetActive(false);
+                chooseValueTF.Find("BudSelect").gameObject.SetActive(false);
                 L4_ClickEvent.SetOnPressEvent(transform.Find("MessageInput/Send/base_ChooseValue" + i), () => {
                     StaminaModel.UseStamina(StaminaModel.useStaminaCountAtChoices, () => {
                     TalkManager.SelectChoice(talkingGuy.id, i_copy);
@@ -673,12 +673,12 @@ public class Layout_Talk : L4_LayoutController {
         // can address one bubble by number; guy and self bubbles share one sequence and never
         // reuse a name.
         newOne.name = "" + ajustCount;
-        Transform transform1 = parent.Find("" + ajustCount);
+        Transform newTF = parent.Find("" + ajustCount);
 
         //トークアイコンの位置調整
 
         mostUnderPosiotion = ajustPosition + 540 - (90 * ajustCount);
-        transform1.localPosition = new Vector3(transform1.localPosition.x, mostUnderPosiotion, transform1.localPosition.z);
+        newTF.localPosition = new Vector3(newTF.localPosition.x, mostUnderPosiotion, newTF.localPosition.z);
         //--------------
 
         Transform transformValue = transform.Find("TalkValueBase/TalkValue/GuyMessageManager/MessageParent/" + ajustCount + "/TextValue");
@@ -732,8 +732,8 @@ public class Layout_Talk : L4_LayoutController {
         mostUnderPosiotion = ajustPosition + 540 - (90 * ajustCount);
 
         newOne.name = "" + ajustCount;
-        Transform transform1 = parent.Find("" + ajustCount);
-        transform1.localPosition = new Vector3(transform1.localPosition.x, mostUnderPosiotion - 15, transform1.localPosition.z);
+        Transform newTF = parent.Find("" + ajustCount);
+        newTF.localPosition = new Vector3(newTF.localPosition.x, mostUnderPosiotion - 15, newTF.localPosition.z);
 
 
 
@@ -854,9 +854,9 @@ public class Layout_Talk : L4_LayoutController {
             yield return null;
         }
         
-        // The ratio from HeatrationTotal becomes a whole percentage and moves the black mask
+        // The ratio from HeartRatioTotal becomes a whole percentage and moves the black mask
         // between 590 and 691 local height. Example: 0.42 gives 42 percent and 632.42.
-        int heartValue = (int)(TalkManager.HeatrationTotal(niceGuyId, stageNumber) * 100);
+        int heartValue = (int)(TalkManager.HeartRatioTotal(niceGuyId, stageNumber) * 100);
         Transform TF = transform.Find("Header/EnjoyMent/HeartBaseBlack");
         TF.localPosition = new Vector3(TF.localPosition.x, GetGuageValue(590, 691, heartValue, 100), TF.localPosition.z);
         transform.Find("Header/EnjoyMent/Number").GetComponent<TextMeshPro>().text = heartValue + "<size=200>%";
@@ -961,13 +961,13 @@ public class Layout_Talk : L4_LayoutController {
         // 増減値を求める ex 2.3
         float increaceAmount = max - min;
         // どれだけ増加するか
-        float tensho = (float)nowValueNumber / maxNumber;
-        float gentenka = increaceAmount * tensho;
-        if(min + gentenka >= max) {
+        float ratio = (float)nowValueNumber / maxNumber;
+        float addValue = increaceAmount * ratio;
+        if(min + addValue >= max) {
             return max;
         }
         //もし普通の値
-        return min + gentenka;
+        return min + addValue;
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ public class Layout_TalkHistory : L4_LayoutController {
 	/// Static so the calling screen can set it before switching here; it stays set across visits.
 	/// </summary>
 	public static RealNiceGuyData talkingGuy;
-	private float maxYpostion;
+	private float maxYPosition;
 
 	// Use this for initialization
 	//レイアウトが表示された時に、一度だけ呼ばれます
@@ -98,7 +98,7 @@ public class Layout_TalkHistory : L4_LayoutController {
 			// greyed-out sprites and no click handlers.
 			if(i <= nowStage && SaveData.GetOpenStoryFlag (talkingGuy.id)) {
 				//ゲージ首まってたら男性スプライトの表示時間にして
-				var enjoyMent = (int)(100 * TalkManager.FinalHeatrationTotal(talkingGuy.id, i));
+				var enjoyMent = (int)(100 * TalkManager.FinalHeartRatioTotal(talkingGuy.id, i));
 				historyTF.Find(newHistoryBase.name + "/EnjoyMent/HeartNumber").GetComponent<TextMeshPro>().text = enjoyMent + "<size=200>%";
 				//ゲージ。黒部分
 				Transform heartBarBlack = historyTF.Find(newHistoryBase.name + "/EnjoyMent/HeartBaseBlack");
@@ -160,13 +160,13 @@ public class Layout_TalkHistory : L4_LayoutController {
 			}
 
 			// Rows step down 145 units from 293: row 1 at 148, row 3 at -142.
-			maxYpostion = 293 - (i * 145);
+			maxYPosition = 293 - (i * 145);
 
-			newHistoryBase.transform.localPosition = new Vector3(0,maxYpostion,0);
+			newHistoryBase.transform.localPosition = new Vector3(0,maxYPosition,0);
 
 			// Recomputed each pass so the last row decides the scroll range: for row 3, 142 - 342
 			// = -200.
-			Find("TalkHistoryList").GetComponent<ScrollController>().maxY = -maxYpostion - 342f;
+			Find("TalkHistoryList").GetComponent<ScrollController>().maxY = -maxYPosition - 342f;
 
 		}
 		// Hidden only after cloning, so the copies keep their active state.

@@ -8,25 +8,25 @@ using UniLinq;
 /// Conversation list, one row per enabled character, ordered by latest message time.
 /// </summary>
 public class Layout_TalkList : L4_LayoutController {
-	private float maxYpostion = 0;
+	private float maxYPosition = 0;
 	/// <summary>
 	/// Row to time of its latest message; rows with no message use 0 and sort to the bottom.
 	/// </summary>
 	Dictionary<Transform, int> beforeData = new Dictionary<Transform, int>();
 
-	public static bool myAdPutPutFlag;
+	public static bool myAdOutPutFlag;
 
 	// Use this for initialization
 	//レイアウトが表示された時に、一度だけ呼ばれます
 	public override IEnumerator OnActiveLayout () {
-		if(myAdPutPutFlag) {
+		if(myAdOutPutFlag) {
 			// The counter is saved, so the ad popup shows on every third entry across sessions.
 			SaveData.SetMyAdOutPutNumber(SaveData.GetMyAdOutPutNumber() + 1);
 			if (SaveData.GetMyAdOutPutNumber() % 3 == 0) {
 				Popup_MyAd.View();
 			}
 
-			myAdPutPutFlag = false;
+			myAdOutPutFlag = false;
 		}
 		
 		//開幕時に音楽止める
@@ -182,8 +182,8 @@ public class Layout_TalkList : L4_LayoutController {
 		foreach(KeyValuePair<Transform, int> x in newData )
 		{
 			// With no banner rows start at 440: the third row sits at 440 - 2*145 = 150.
-			maxYpostion = ajustPosition - (count * 145);
-			x.Key.localPosition = new Vector3(0,maxYpostion,0);
+			maxYPosition = ajustPosition - (count * 145);
+			x.Key.localPosition = new Vector3(0,maxYPosition,0);
 			count++;
 		}
 
@@ -207,12 +207,12 @@ public class Layout_TalkList : L4_LayoutController {
 
 
 		// The PR banner goes one row below the last conversation row.
-		maxYpostion -= 145;
-		prBase.transform.localPosition = new Vector3(0,maxYpostion,0);
+		maxYPosition -= 145;
+		prBase.transform.localPosition = new Vector3(0,maxYPosition,0);
 
 
 		Find("TalkList").GetComponent<ScrollController>().minY = 0;
-		Find("TalkList").GetComponent<ScrollController>().maxY = -1 * maxYpostion - 340f;
+		Find("TalkList").GetComponent<ScrollController>().maxY = -1 * maxYPosition - 340f;
 
 		//決定ボタン
 		GameObject PRButton = Find("TalkList/PRBase/TalkUnit");
@@ -230,7 +230,7 @@ public class Layout_TalkList : L4_LayoutController {
 		GameObject addMovieBase = transform.Find("TalkList/AddMovieBase").gameObject;
 
 		// Banner is hidden while stamina is enough or the saved watch time has not yet passed.
-		if (StaminaModel.GetCorrentStamina() >= StaminaModel.enableWatchMovieStamina || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime() ) {
+		if (StaminaModel.GetCurrentStamina() >= StaminaModel.enableWatchMovieStamina || SaveData.GetWatchMovieTime() >= TimeManager.GetUnixTime() ) {
 			addMovieBase.SetActive(false);
 			ajustPosition = 440f;
 			return;
@@ -248,9 +248,9 @@ public class Layout_TalkList : L4_LayoutController {
 
 
 		Find("TalkList").GetComponent<ScrollController>().minY = 0;
-		// maxYpostion still holds the previous layout's value here; AddPRImage sets the final
+		// maxYPosition still holds the previous layout's value here; AddPRImage sets the final
 		// range later.
-		Find("TalkList").GetComponent<ScrollController>().maxY = -1 * maxYpostion - 340f;
+		Find("TalkList").GetComponent<ScrollController>().maxY = -1 * maxYPosition - 340f;
 
 		//決定ボタン
 		GameObject decideButton = Find("TalkList/AddMovieBase/TalkUnit");

@@ -284,7 +284,7 @@ public class Layout_Title : L4_LayoutController
         // data is initialised there.
         if(SaveData.GetIsFirstStartFlag() == true)
         {
-            Layout_TalkList.myAdPutPutFlag = true;
+            Layout_TalkList.myAdOutPutFlag = true;
             L4_LayoutController.ChangeLayout ("Layout_TalkList");
 
         } else

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Confirms linking to existing data. The linked flag is written only after CheckExistGameData
+/// Confirms linking to existing data. The linked flag is written only after LinkGameData
 /// calls back.
 /// </summary>
 public class Popup_ConfirmDeleteExistData : L4_LayoutController
@@ -44,7 +44,7 @@ public class Popup_ConfirmDeleteExistData : L4_LayoutController
 		L4_ClickEvent.SetOnClickEvent(Find("OKButton"), ()=>
 			{
 				// This needs userId and the gameCenterId already set by the account-link screen.
-				AccountLink.CheckExistGameData(UserData.userId , Layout_AccountLinkOriginal.gameCenterId , ()=>{
+				AccountLink.LinkGameData(UserData.userId , Layout_AccountLinkOriginal.gameCenterId , ()=>{
 
                     PlayerPrefs.SetInt("iOS_AccountLinked" , 1);
 					Popup_ConpleteLinkData.View();

@@ -95,7 +95,7 @@ public class Popup_LackAction : L4_LayoutController
 				TF.gameObject.SetActive(value: true);
 				enableFlag = false;
 				// Shows the remaining seconds, e.g. next-allowed 1000 and now 940 gives 60.
-				TF.Find("RepairTime").GetComponent<TextMeshPro>().text = "あと" + TimeManager.GeTimeText(SaveData.GetWatchMovieTime() - TimeManager.GetUnixTime());
+				TF.Find("RepairTime").GetComponent<TextMeshPro>().text = "あと" + TimeManager.GetTimeText(SaveData.GetWatchMovieTime() - TimeManager.GetUnixTime());
 				// The sprite is reloaded every half second even when the state has not changed.
 				base.transform.Find("ActionRecoveryByMovieButton").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Popup/LackAction/ActionRecoveryByMovieButton_g");
 			}

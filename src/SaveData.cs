@@ -291,9 +291,9 @@ public class SaveData
     /// <summary>
     /// ステップリマインドの値を保存
     /// </summary>
-    public static void SetRemindCount(string niceGuyId ,int coutUpNUmber)
+    public static void SetRemindCount(string niceGuyId ,int remindCount)
     {
-        UserData.SetLong("RemindCount_" + niceGuyId, coutUpNUmber);
+        UserData.SetLong("RemindCount_" + niceGuyId, remindCount);
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ public class StaminaChecker : MonoBehaviour
         {
             // The gauge moves along x from -212 (empty) to -0.4 (full). Only the x value changes;
             // y and z are kept.
-            gaugeValueTF.localPosition = new Vector3(StaminaModel.SetGuageValue(-212f, -0.4f, StaminaModel.GetCorrentStamina(), StaminaModel.GetSmanimaMax()),
+            gaugeValueTF.localPosition = new Vector3(StaminaModel.SetGuageValue(-212f, -0.4f, StaminaModel.GetCurrentStamina(), StaminaModel.GetStaminaMax()),
                                                         gaugeValueTF.localPosition.y, gaugeValueTF.localPosition.z);
             TFstaminaText.GetComponent<TextMeshPro>().text = StaminaModel.GetStaminaString();
             TFtimeText.GetComponent<TextMeshPro>().text = StaminaModel.GetWaitTime();

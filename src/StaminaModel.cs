@@ -29,7 +29,7 @@ public class StaminaModel {
     static public int enableEffectWatchMovieTime = 3600;
 
     //最大値の取得
-    static public long GetSmanimaMax()
+    static public long GetStaminaMax()
     {
         // The maximum is 50 plus 10 per max-up purchase. For example, 2 purchases give a maximum
         // of 70.
@@ -37,16 +37,16 @@ public class StaminaModel {
     }
 
     //最大値を取得する際にかかる時間
-    static public long GetSmanimaMaxTime()
+    static public long GetStaminaMaxTime()
     {
         // This is the time to refill from zero. With a maximum of 50 it is 50 × 30 = 1500 s.
-        return GetSmanimaMax() * staminaRepairTime;
+        return GetStaminaMax() * staminaRepairTime;
     }
 
     //使用できるかどうかの確認
     static public bool IsUsableStamina(int useCount)
     {
-        return GetCorrentStamina() >= useCount;
+        return GetCurrentStamina() >= useCount;
     }
 
     //使用する場合
@@ -83,11 +83,11 @@ public class StaminaModel {
         Debug.Log("kokokainas0" + useStamina);
 
         //最大以上だった場合
-        if (GetCorrentStamina() - SaveData.GetExtraStaminaNumber() >= GetSmanimaMax()){
+        if (GetCurrentStamina() - SaveData.GetExtraStaminaNumber() >= GetStaminaMax()){
             //現在時刻を起点に回復完了時間を設定する
             Debug.Log("kokokainas2");
             // When regen stamina is full, the countdown restarts from the current time. The -1
-            // matches the -1 in GetCorrentStamina, so the result lands exactly on max −
+            // matches the -1 in GetCurrentStamina, so the result lands exactly on max −
             // useStamina.
             SaveData.SetStaminaMaxTime(TimeManager.GetUnixTime() +  useStamina * staminaRepairTime - 1);
         } else {
@@ -106,26 +106,26 @@ public class StaminaModel {
         //追加スタミナを増やす
         SaveData.SetExtraStaminaNumber( SaveData.GetExtraStaminaNumber() + repairStaminaByWatchMovieNumber);
         // If the total reaches twice the maximum, extra stamina is reset to the maximum value.
-        if(GetCorrentStamina() >= GetSmanimaMax() * 2)
+        if(GetCurrentStamina() >= GetStaminaMax() * 2)
         {
-            SaveData.SetExtraStaminaNumber((int)GetSmanimaMax());
+            SaveData.SetExtraStaminaNumber((int)GetStaminaMax());
         }
     }
 
     //現在のスタミナ値を取得する
-    static public long GetCorrentStamina()
+    static public long GetCurrentStamina()
     {
         // This is the regen amount after elapsed time, using integer division. For example, with a
         // maximum of 50 (1500 s) and 300 s remaining: (1500 − 300 − 1) / 30 = 39.
-        long corrent = (GetSmanimaMaxTime() - (SaveData.GetStaminaMaxTime() - TimeManager.GetUnixTime()) - 1) / staminaRepairTime; 
+        long current = (GetStaminaMaxTime() - (SaveData.GetStaminaMaxTime() - TimeManager.GetUnixTime()) - 1) / staminaRepairTime; 
         //最大値を超えた場合は最大値を返す。
-        if (corrent > GetSmanimaMax())
+        if (current > GetStaminaMax())
         {
             // The regen part is capped at the maximum, but extra stamina is still added on top, so
             // the returned total can exceed the maximum.
-            corrent = GetSmanimaMax();
+            current = GetStaminaMax();
         }
-        return corrent + SaveData.GetExtraStaminaNumber();
+        return current + SaveData.GetExtraStaminaNumber();
     }
 
     //スタミナ購入の可不可
@@ -146,7 +146,7 @@ public class StaminaModel {
     //スタミナの画面に出す文字列取得
     static public string GetStaminaString()
     {
-        return GetCorrentStamina() + "/" + GetSmanimaMax();
+        return GetCurrentStamina() + "/" + GetStaminaMax();
     }
 
 
@@ -154,15 +154,15 @@ public class StaminaModel {
     static public void SetMaxStamina()
     {
         // The stamina the player currently has is read before regen is reset to full.
-        int currentStamina = (int)GetCorrentStamina();
+        int currentStamina = (int)GetCurrentStamina();
         // Setting the refill time to now − 1 makes the regen part read exactly the maximum.
         SaveData.SetStaminaMaxTime(TimeManager.GetUnixTime() - 1);
         // The stamina held before the refill is kept as extra, so the refill adds a full maximum
         // on top of it.
         SaveData.SetExtraStaminaNumber(currentStamina);
-        if (GetCorrentStamina() >= GetSmanimaMax() * 2)
+        if (GetCurrentStamina() >= GetStaminaMax() * 2)
         {
-            SaveData.SetExtraStaminaNumber((int)GetSmanimaMax());
+            SaveData.SetExtraStaminaNumber((int)GetStaminaMax());
         }
     }
 
@@ -170,7 +170,7 @@ public class StaminaModel {
     static public string GetWaitTime()
     {
         // Once the total reaches the maximum, including extra stamina, the countdown shows zero.
-        if (GetCorrentStamina() >= GetSmanimaMax())
+        if (GetCurrentStamina() >= GetStaminaMax())
         {
             return "00:00";
         }
@@ -179,10 +179,9 @@ public class StaminaModel {
         // s. For example, 95 s remaining gives 95 % 30 + 1 = 6, shown as "00:06".
         int nowTime = (int)((SaveData.GetStaminaMaxTime() - TimeManager.GetUnixTime()) % staminaRepairTime);
         nowTime++;
-        // These are minutes and seconds, whatever the variable names say.
-        int second = nowTime / 60;
-        int miliSecond = nowTime % 60;
-        return string.Format("{0:D2}", second) + ":" + string.Format("{0:D2}", miliSecond);
+        int minute = nowTime / 60;
+        int second = nowTime % 60;
+        return string.Format("{0:D2}", minute) + ":" + string.Format("{0:D2}", second);
 
     }
 

@@ -74,9 +74,9 @@ public class SubLayout_Footer : L4_LayoutController {
         while (true)
         {
             int totalNotReadCount = 0;
-            foreach (RealNiceGuyData NG in NiceGuyModel.GetEnableNiceGuyList())
+            foreach (RealNiceGuyData niceGuy in NiceGuyModel.GetEnableNiceGuyList())
             {
-                totalNotReadCount += SaveData.GetNotReadNumber(NG.id);
+                totalNotReadCount += SaveData.GetNotReadNumber(niceGuy.id);
             }
 
             // The badge hides at zero. Its text is still updated, so it is correct when the badge

@@ -199,7 +199,7 @@ public class TalkManager : MonoBehaviour
 		return talkStatus[niceGuyId];
 	}
 
-	public static float HeatrationTotal(string niceGuyId, int stageNumber)
+	public static float HeartRatioTotal(string niceGuyId, int stageNumber)
 	{
 		// Example: 40 of a 50 total gives 0.8. A total of 0 yields infinity or NaN from float
 		// division, not an exception.
@@ -207,7 +207,7 @@ public class TalkManager : MonoBehaviour
 		return persent;
 	}
 
-	public static float FinalHeatrationTotal(string niceGuyId, int stageNumber)
+	public static float FinalHeartRatioTotal(string niceGuyId, int stageNumber)
 	{
 		float persent = (float)SaveData.GetFinalSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
 		return persent;
@@ -228,7 +228,7 @@ public class TalkManager : MonoBehaviour
 	public static bool IsEnableGoStory(string niceGuyId, int stageNumber)
 	{
 		// Stage clear needs at least 80% of the total; 40/50 passes, 39/50 does not.
-		if (HeatrationTotal(niceGuyId, stageNumber) >= 0.8)
+		if (HeartRatioTotal(niceGuyId, stageNumber) >= 0.8)
 		{
 			return true;
 		}
@@ -277,15 +277,15 @@ public class TalkManager : MonoBehaviour
 		if (!SaveData.IsEnableNotification()) { return; }
 
 		//システム通知の一意性を保つためのkeyを定義
-		int sun = 0;
+		int position = 0;
 		// The key uses the 1-based position in the enabled list. If the id is not found, the
 		// previous key value is reused.
 		foreach (RealNiceGuyData realNiceGuyData in NiceGuyModel.GetEnableNiceGuyList())
 		{
-			sun++;
+			position++;
 			if (realTalkData.niceGuyId == realNiceGuyData.id)
 			{
-				localNoticeKey = sun;
+				localNoticeKey = position;
 			}
 		}
 

@@ -43,11 +43,11 @@ public class TimeManager : MonoBehaviour
 	/// </summary>
 	/// <returns>The unix time second.</returns>
 	/// <param name="timetext">Timetext.</param>
-	public static string GeTimeText(int timetext)
+	public static string GetTimeText(int timetext)
 	{
 		// Minutes:seconds from a count of seconds: 125 gives "2:05". Minutes are neither padded
 		// nor capped at 59.
-		hour = string.Empty + timetext / 60;
+		minute = string.Empty + timetext / 60;
 		second = string.Empty + timetext % 60;
 
 		if (int.Parse(second) < 10)
@@ -55,7 +55,7 @@ public class TimeManager : MonoBehaviour
 			second = "0" + second;
 		}
 
-		return hour + ":" + second;
+		return minute + ":" + second;
 	}
 
 	static DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, 0);

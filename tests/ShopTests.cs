@@ -57,26 +57,26 @@ public class ShopTests
         Assert.True((bool)game.Call("DiaModel", "IsEnableBuy", 100));
         Assert.False((bool)game.Call("DiaModel", "IsEnableBuy", 101));
 
-        Assert.Equal(50L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(50L, game.Call("StaminaModel", "GetCurrentStamina"));
         game.Call("StaminaModel", "UseStamina", 8, (Action)(() => { }));
-        Assert.Equal(42L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(42L, game.Call("StaminaModel", "GetCurrentStamina"));
         game.Run("wait 61");
-        Assert.Equal(44L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(44L, game.Call("StaminaModel", "GetCurrentStamina"));
         game.Run("wait 240");
-        Assert.Equal(50L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(50L, game.Call("StaminaModel", "GetCurrentStamina"));
         game.Call("SaveData", "SetExtraStaminaNumber", 3);
         game.Call("StaminaModel", "UseStamina", 8, (Action)(() => { }));
-        Assert.Equal(45L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(45L, game.Call("StaminaModel", "GetCurrentStamina"));
         // A refill keeps what is held (45 + 3 extra) on top of a full maximum.
         game.Call("SaveData", "SetExtraStaminaNumber", 3);
         game.Call("StaminaModel", "SetMaxStamina");
-        Assert.Equal(98L, game.Call("StaminaModel", "GetCorrentStamina"));
+        Assert.Equal(98L, game.Call("StaminaModel", "GetCurrentStamina"));
 
         game.Call("UserData", "SetLong", "BuyRecoveryActionMaxUpCount", 5L);
         Assert.True((bool)game.Call("StaminaModel", "IsStaminaBuyable"));
         game.Call("UserData", "SetLong", "BuyRecoveryActionMaxUpCount", 6L);
         Assert.False((bool)game.Call("StaminaModel", "IsStaminaBuyable"));
-        Assert.Equal(110L, game.Call("StaminaModel", "GetSmanimaMax"));
+        Assert.Equal(110L, game.Call("StaminaModel", "GetStaminaMax"));
         server.Stop();
     }
 }
