@@ -50,12 +50,7 @@ public class L4_LayoutController : L4_MonoBehaviour
 		// Outside the test scene, activeLayoutName stays empty until the first ChangeLayout call.
 		if (string.IsNullOrEmpty(activeLayoutName))
 		{
-			bool isTestScene = false;
 			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DeveropScene")
-			{
-				isTestScene = true;
-			}
-			if (isTestScene)
 			{
 				activeLayoutName = gameObject.name;
 			}

@@ -156,11 +156,7 @@ public class L4_PlayerPrefs
 
 	private static string LoadFromStrage()
 	{
-		string loadData = string.Empty;
-
-		loadData = PlayerPrefs.GetString("UserData");
-
-		return loadData;
+		return PlayerPrefs.GetString("UserData");
 	}
 
 	/// <summary>

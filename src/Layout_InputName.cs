@@ -54,8 +54,7 @@ public class Layout_InputName : L4_LayoutController
            if(SaveData.GetIsFirstStartFlag()){
                L4_LayoutController.ChangeLayout("Layout_Setting");
             } else {
-                RealNiceGuyData niceGuyData = NiceGuySetting.GetRealNiceGuyData("Tamura");
-                Layout_Story.talkingGuy = niceGuyData;
+                Layout_Story.talkingGuy = NiceGuySetting.GetRealNiceGuyData("Tamura");
                 Layout_Story.storyID = "OP";
                 L4_LayoutController.ChangeLayout("Layout_Story");
                 //オープニングを再生する

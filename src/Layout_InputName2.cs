@@ -286,12 +286,10 @@ public class Layout_InputName2 : L4_LayoutController
         // for the whole loop.
         for (int cnt = 0; cnt < childCount; cnt++)
         {
-            Transform chaildTF = parentTF.GetChild(cnt);
-            Destroy(chaildTF.gameObject);
+            Destroy(parentTF.GetChild(cnt).gameObject);
         }
 
-        int lengthOfA = chara.Length;
-        for (int j = 0; j < lengthOfA; j++)
+        for (int j = 0; j < chara.Length; j++)
         {
             // Index 12 gives row 2 and column 2, which places the key at (-238+234, 260-234) =
             // (-4, 26).

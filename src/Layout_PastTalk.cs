@@ -87,12 +87,11 @@ public class Layout_PastTalk : L4_LayoutController
 
     public void SetImage(string talkingGuyId)
     {
-        int pastStage = Layout_PastTalk.pastStage;
         // The step count reached in this chapter is how many steps get replayed, starting from
         // step 1. A count of 0 builds no bubbles.
         int pastStageOpen = SaveData.GetPlayingStep(talkingGuyId, pastStage);
         //このステージの見てきた回数の分だけ、こうしてあげるようにする
-        for (int stepWached = pastStageOpen ,cnt =1;cnt <= stepWached; cnt++)
+        for (int cnt = 1; cnt <= pastStageOpen; cnt++)
         {
 
             //ステップを使ってトークデータを引っ張ってくる

@@ -169,8 +169,7 @@ public class Layout_Story : L4_LayoutController
         // 20-character line takes about 1 s.
         for (int i = 0; i <= textValueCount; i++)
         {
-            string testUnit = viewingText.Substring(0, i);
-            textMesh.text = testUnit;
+            textMesh.text = viewingText.Substring(0, i);
             yield return wait;
         }
         // Leaves the text in its finished state and closes the mouth, the same as tapping during

@@ -742,8 +742,7 @@ public class Layout_Talk : L4_LayoutController {
         transform.Find("TalkValueBase/TalkValue/SelfMessageManager/MessageParent/" + ajustCount + "/Fukidashi").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/Talk/Image/Fukidashi/Self/" + GetFukidashiImage(text));
 
         Transform transformValue = transform.Find("TalkValueBase/TalkValue/SelfMessageManager/MessageParent/" + ajustCount + "/TextValue");
-        TextMeshPro text2 = transformValue.GetComponent<TextMeshPro>();
-        text2.text = text;
+        transformValue.GetComponent<TextMeshPro>().text = text;
         transformValue.localPosition = new Vector3(155.4f - (hukidashiWidth * 80), transformValue.localPosition.y + (hukidashiWidth * 0.9f), transformValue.localPosition.z);
 
 

@@ -87,8 +87,7 @@ public class Layout_TalkList : L4_LayoutController {
 		// guyTalkTFの子要素をすべて削除
 		destroyList = new List<GameObject>();
 		// Old rows are collected now but destroyed only after the new ones exist.
-		var gCount = guyTalkTF.childCount;
-		for (var i = 0; i < gCount; i++) {
+		for (var i = 0; i < guyTalkTF.childCount; i++) {
 			destroyList.Add(guyTalkTF.GetChild(i).gameObject);
 		}
 
@@ -144,12 +143,10 @@ public class Layout_TalkList : L4_LayoutController {
 			//しない場合
 			} else {
 				// The new row: the old row of the same name is destroyed only after the rebuild.
-				Transform niceGuyStoryBase = newTF;
-
-				niceGuyStoryBase.Find("TextValue").GetComponent<TextMeshPro>().text = "<color=red>オープニングストーリー発生";
-				niceGuyStoryBase.Find("TimeText").gameObject.SetActive(false);
-				niceGuyStoryBase.Find("enabaleStoryBase").gameObject.SetActive(true);
-				niceGuyStoryBase.Find("enabaleStoryBase").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/TalkList/Image/enableWatchStory");
+				newTF.Find("TextValue").GetComponent<TextMeshPro>().text = "<color=red>オープニングストーリー発生";
+				newTF.Find("TimeText").gameObject.SetActive(false);
+				newTF.Find("enabaleStoryBase").gameObject.SetActive(true);
+				newTF.Find("enabaleStoryBase").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/TalkList/Image/enableWatchStory");
 				L4_ClickEvent.SetOnClickEvent(newTF.Find("TalkUnit"), () => {
 					Layout_Story.talkingGuy = niceGuy;
 					Layout_Story.storyID = "OP";
@@ -164,8 +161,7 @@ public class Layout_TalkList : L4_LayoutController {
 
 		guyTalkBase.SetActive(false);
 
-		var childStoryCount = destroyList.Count;
-		for (var i = 0; i < childStoryCount; i++) {
+		for (var i = 0; i < destroyList.Count; i++) {
 			Destroy(destroyList[i]);
 		}
 
@@ -308,7 +304,6 @@ public class Layout_TalkList : L4_LayoutController {
 		RealTalkData talkData = TalkSetting.GetRealTalkData(niceGuyId, stage, step);
 		int receiveMessage_Time;
 		string body;
-		Transform guyMessageTextUI = newTF;
 		if(TalkManager.GetStatus(niceGuyId) == "waitReceive") {
 
 
@@ -316,9 +311,9 @@ public class Layout_TalkList : L4_LayoutController {
 			// Steps of 1 or less have no earlier line, so the preview is left blank.
 			if(step <= 1) {
 				//テキストを消す
-				guyMessageTextUI.Find("TextValue").GetComponent<TextMeshPro>().text = "";
+				newTF.Find("TextValue").GetComponent<TextMeshPro>().text = "";
 
-				beforeData.Add(guyMessageTextUI, 0);
+				beforeData.Add(newTF, 0);
 				return;
 			}
 
@@ -347,7 +342,6 @@ public class Layout_TalkList : L4_LayoutController {
 		}
 
 		//bodyを表示情報と分ける
-		int length = body.Length;
 
 		// Only the first two lines are kept in the preview.
 		var fechedText = body.Split('\n');
@@ -364,14 +358,14 @@ public class Layout_TalkList : L4_LayoutController {
 		body = body.Replace("（苗字）", SaveData.GetFamilyName());
 
 		//テキストを消す
-		guyMessageTextUI.Find("TextValue").GetComponent<TextMeshPro>().text = body;
+		newTF.Find("TextValue").GetComponent<TextMeshPro>().text = body;
 
 		countTest++;
 
-		beforeData.Add(guyMessageTextUI, receiveMessage_Time);
+		beforeData.Add(newTF, receiveMessage_Time);
 
 		//時間を表示
-		guyMessageTextUI.Find("TimeText").GetComponent<TextMeshPro>().text = TimeManager.GetUnixTimeForHour(receiveMessage_Time);
+		newTF.Find("TimeText").GetComponent<TextMeshPro>().text = TimeManager.GetUnixTimeForHour(receiveMessage_Time);
 
 	}
 
@@ -380,14 +374,13 @@ public class Layout_TalkList : L4_LayoutController {
 		//ストーリーみて解禁のアイコンをだす
 		if(SaveData.GetIsEnableWatchStory(niceGuyId, "Stage" + stage)) {
 			//新着メッセージ見て解禁後、ストーリーみる前に戻ってくると、見てあるのにこれが表示される。
-			Transform enableStoryIcon = newTF;
 			Debug.Log(niceGuyId + "fdgfsdgfsd");
-			enableStoryIcon.Find("enabaleStoryBase").gameObject.SetActive(true);
-			enableStoryIcon.Find("enabaleStoryBase").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/TalkList/Image/enableWatchStory");
-			enableStoryIcon.Find("TextValue").GetComponent<TextMeshPro>().text = "<color=red>ストーリー発生!";
+			newTF.Find("enabaleStoryBase").gameObject.SetActive(true);
+			newTF.Find("enabaleStoryBase").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Scenes/MainScene/Layout/TalkList/Image/enableWatchStory");
+			newTF.Find("TextValue").GetComponent<TextMeshPro>().text = "<color=red>ストーリー発生!";
 
 			if (SaveData.GetFinalCleaCharaFlag(niceGuyId)){
-				enableStoryIcon.Find("TextValue").GetComponent<TextMeshPro>().text = "ハッピーエンド";
+				newTF.Find("TextValue").GetComponent<TextMeshPro>().text = "ハッピーエンド";
 			}
 
 		}
@@ -395,7 +388,6 @@ public class Layout_TalkList : L4_LayoutController {
 
 	string GetShapMessageText(string text) {
 		//bodyを表示情報と分ける
-		int length = text.Length;
 
 		var fechedText = text.Split('\n');
 		//2行以上になるようなら、2行になるように整える

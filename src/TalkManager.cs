@@ -203,14 +203,12 @@ public class TalkManager : MonoBehaviour
 	{
 		// Example: 40 of a 50 total gives 0.8. A total of 0 yields infinity or NaN from float
 		// division, not an exception.
-		float persent = (float)SaveData.GetSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
-		return persent;
+		return (float)SaveData.GetSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
 	}
 
 	public static float FinalHeartRatioTotal(string niceGuyId, int stageNumber)
 	{
-		float persent = (float)SaveData.GetFinalSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
-		return persent;
+		return (float)SaveData.GetFinalSensitivityNumber(niceGuyId, stageNumber) / TalkSetting.TotalOfSensitivity(niceGuyId, stageNumber);
 	}
 
 	public static int GetTimeUntilSend(RealTalkData realTalkData)
@@ -218,11 +216,9 @@ public class TalkManager : MonoBehaviour
 
 		// Seconds until due, negative once overdue. Start 1000, wait 600, remind 100, now 1200
 		// gives 300.
-		int waitTime = SaveData.GetWaitStartTime(realTalkData.niceGuyId)
+		return SaveData.GetWaitStartTime(realTalkData.niceGuyId)
 			+ realTalkData.waitTimeSecond
 			- SaveData.GetRemindCount(realTalkData.niceGuyId) - TimeManager.GetUnixTime();
-
-		return waitTime;
 	}
 
 	public static bool IsEnableGoStory(string niceGuyId, int stageNumber)
