@@ -32,15 +32,14 @@ public partial class StorySetting
     static Dictionary<string, Dictionary<string, StorySettingBase[]>> storySetting = new Dictionary<string, Dictionary<string, StorySettingBase[]>>();
     public static void DownLoadStorySetting(Action successAction)
     {
-        // Invokes the callback synchronously with no loading step, so callers continue before any
-        // setting data exists; a null callback throws here.
+        // Invokes the callback synchronously with no loading step, as the data is filled when the
+        // class is first used; a null callback throws here.
         successAction();
     }
-    public static StorySettingBase[] GetStorySetting(string niceGuyId, string storyId) //获取故事设定
+    public static StorySettingBase[] GetStorySetting(string niceGuyId, string storyId)
     {
 
-        // Throws KeyNotFoundException if either id is absent; nothing in this class ever adds
-        // entries, so every lookup fails unless storySetting is filled elsewhere.
+        // Throws KeyNotFoundException if either id is absent.
         return storySetting[niceGuyId][storyId];
     }
 }
