@@ -14,8 +14,8 @@ public class Layout_InputName2 : L4_LayoutController
 
     //入力した文字の配列をつくる用。
     List<string> nameTextList = new List<string>();
-    int lineAjustumber;
-    int columnAjustumber;
+    int lineAjustNumber;
+    int columnAjustNumber;
     TextMeshPro inputName;
     public static string nameType = "First";
 
@@ -293,8 +293,8 @@ public class Layout_InputName2 : L4_LayoutController
         {
             // Index 12 gives row 2 and column 2, which places the key at (-238+234, 260-234) =
             // (-4, 26).
-            lineAjustumber = j / 5;
-            columnAjustumber = j % 5;
+            lineAjustNumber = j / 5;
+            columnAjustNumber = j % 5;
 
 
             // Checks the gap before instantiating anything. The row and column are still advanced,
@@ -308,7 +308,7 @@ public class Layout_InputName2 : L4_LayoutController
             Transform newTF = newGO.transform;
             newTF.parent = parentTF;
 
-            newTF.localPosition = new Vector3(-238F + columnAjustumber * 117, 260 - lineAjustumber * 117, -10F);
+            newTF.localPosition = new Vector3(-238F + columnAjustNumber * 117, 260 - lineAjustNumber * 117, -10F);
 
             newTF.Find("button/TextValue").GetComponent<TextMeshPro>().text = chara[j];
 
